@@ -41,7 +41,7 @@ public class AudioFromAnim : MonoBehaviour {
         }
     }
 
-    public void PlayAudioSFX(int audioToPlay, float volume){
+    public void PlayAudioSFX(int audioToPlay, float volume = 1f){
         // PlayOneShot on source 2 layers clips without replacing the current one, and nothing
         // plays with SFX off.
         if(sound != null && PlayerPrefs.GetInt("SFX") == 1){
@@ -49,7 +49,7 @@ public class AudioFromAnim : MonoBehaviour {
         }
     }
 
-    public void PlayAudioSFX2(int audioToPlay, float volume){
+    public void PlayAudioSFX2(int audioToPlay, float volume = 1f){
         if(sound != null){
             mainCamera[3].clip = sound[audioToPlay];
             if(PlayerPrefs.GetInt("SFX") ==1){

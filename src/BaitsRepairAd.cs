@@ -1,6 +1,5 @@
 using UnityEngine;
 using GoogleMobileAds.Api;
-using Stores;
 using VoxelBusters.NativePlugins;
 
 /// <summary>

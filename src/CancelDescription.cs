@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 
 /// <summary>
 /// Close button of a gear description panel; restores which gear buttons are clickable according to

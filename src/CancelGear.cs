@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 
 /// <summary>
 /// Close button of the gear panel; returns the cat puppet to its slot, then may show a one-off

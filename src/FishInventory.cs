@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DragonBones;
 
 /// <summary>
 /// Button that opens the fish collection banner and blocks input to the aquarium behind it.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CodeStage.AntiCheat.Storage;
 
 /// <summary>
 /// Release button on the pause panel; it swaps the pause prompt for the quit prompt with its yes/no

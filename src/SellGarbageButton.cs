@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CodeStage.AntiCheat.Storage;
 
 /// <summary>
 /// Sells the garbage caught by the cat in catSlot (1-based) for coins and returns that cat and its

@@ -1,0 +1,128 @@
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): a rewarded video and an interstitial.
+// A requested ad loads at once (OnAdLoaded). A shown rewarded video plays to the end: OnAdRewarded with
+// the Reward, then OnAdClosed; StandInAds.CloseNextWithoutReward makes the next one close unrewarded.
+// A shown interstitial opens and closes. Showing an ad that is not loaded does nothing.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) { StandInAds.AppId = appId; }
+    }
+
+    public class AdRequest
+    {
+        AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build() { return new AdRequest(); }
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance { get { return instance; } }
+
+        internal bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        RewardBasedVideoAd() { }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            StandInAds.RewardedRequests++;
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() { return loaded; }
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            StandInAds.RewardedShown++;
+            bool rewarded = !StandInAds.noRewardNext;
+            StandInAds.noRewardNext = false;
+            if (rewarded)
+                OnAdRewarded?.Invoke(this, new Reward { Type = StandInAds.RewardType, Amount = StandInAds.RewardAmount });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class InterstitialAd
+    {
+        readonly string adUnitId;
+        bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() { return loaded; }
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            StandInAds.InterstitialsShown++;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy() { loaded = false; }
+    }
+
+    /// <summary>
+    /// Host side of the ads stand-in (tests only). The rewarded video is one object for the whole run, as
+    /// the SDK's is (the game keeps it statically): a reset keeps its subscribers and load state and clears
+    /// what is here.
+    /// </summary>
+    public static class StandInAds
+    {
+        internal static bool noRewardNext;
+
+        /// <summary>The Reward the rewarded video pays (the ad unit's setting).</summary>
+        public static string RewardType = "";
+        public static double RewardAmount;
+        public static string AppId;
+        public static int RewardedRequests;
+        public static int RewardedShown;
+        public static int InterstitialsShown;
+
+        static StandInAds()
+        {
+            UnityEngine.Host.OnReset += () =>
+            {
+                noRewardNext = false;
+                RewardType = "";
+                RewardAmount = 0;
+                AppId = null;
+                RewardedRequests = 0;
+                RewardedShown = 0;
+                InterstitialsShown = 0;
+            };
+        }
+
+        /// <summary>The next rewarded video shown closes without OnAdRewarded.</summary>
+        public static void CloseNextWithoutReward() { noRewardNext = true; }
+    }
+}
