@@ -248,6 +248,9 @@ namespace UnityEngine
             System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values));
         }
 
+        /// <summary>Every key kept (host side).</summary>
+        public static IEnumerable<string> Keys { get { return values.Keys.ToList(); } }
+
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
