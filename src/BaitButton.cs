@@ -519,9 +519,9 @@ public class BaitButton : MonoBehaviour
                 centralTag.transform.GetChild(2).GetComponent<EasyFontTextMesh>().Size = 0.41f;
             }
 
-            // Baits 1 and 7 show no climate symbol here, while the empty branch below hides it for
-            // 0 and 7 instead; climateSymbols only needs entries for the indices that are shown.
-            if (baitType == 1 || baitType == 7)
+            // Baits 0 and 7 have no climate, so no climate symbol is shown for them, as in the empty
+            // branch below; climateSymbols only needs entries for the indices that are shown.
+            if (baitType == 0 || baitType == 7)
             {
                 climateCircle.gameObject.SetActive(false);
             }

@@ -59,6 +59,7 @@ public class CardsBanner : MonoBehaviour
         }
 
         endCards = DateTime.Parse(EncryptedPlayerPrefs.GetString("CardsTime"));
+        InvokeRepeating("CardsChecker", 0f, 1f);
     }
 
     /// <summary>
@@ -136,7 +137,7 @@ public class CardsBanner : MonoBehaviour
             new int[] { 5, 14 },
         };
 
-        // Each removal adds its weight to an earlier entry, so the total stays 100. The removals
+        // Each removal adds its weight to a later entry, so the total stays 100. The removals
         // run from the highest index down, because each RemoveAt shifts the later positions.
         if(countThreeStars == 0)
         {
@@ -152,7 +153,7 @@ public class CardsBanner : MonoBehaviour
 
         if(countFish == 0)
         {
-            cardSelection[5][1] += cardSelection[3][1];
+            cardSelection[cardSelection.Count - 1][1] += cardSelection[3][1];
             cardSelection.RemoveAt(3);
         }
 

@@ -70,7 +70,7 @@ public class DailyRewardsButton : MonoBehaviour
 
             if(!EncryptedPlayerPrefs.HasKey("LoginDay") || EncryptedPlayerPrefs.GetString("LoginDay") == string.Empty)
             {
-                EncryptedPlayerPrefs.SetString("loginDay", DateTime.Now.Date.ToString());
+                EncryptedPlayerPrefs.SetString("LoginDay", DateTime.Now.Date.ToString());
                 loginDay = DateTime.Now.Date;
             }
             else

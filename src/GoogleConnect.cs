@@ -29,7 +29,7 @@ public class GoogleConnect : MonoBehaviour
 			// signals that the button cannot act now.
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				if (PlayerPrefs.GetInt("GoogleSignIn") == 1)
+				if (EncryptedPlayerPrefs.GetInt("GoogleSignIn") == 1)
 				{
 					GetComponent<SpriteRenderer>().sharedMaterial = pixelPerfect;
 				}
@@ -85,17 +85,14 @@ public class GoogleConnect : MonoBehaviour
 	{
 		transform.localScale = originalSize;
 		GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1f);
-		// Reads the flag from plain PlayerPrefs, while the sign-in callbacks write it through
-		// EncryptedPlayerPrefs; the two must refer to the same stored value for this toggle to
-		// flip.
-		if (PlayerPrefs.GetInt("GoogleSignIn") == 1)
+		if (EncryptedPlayerPrefs.GetInt("GoogleSignIn") == 1)
 		{
 			// Sign-out only happens online; offline a tap on a signed-in button changes nothing
 			// apart from the press feedback.
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
 				GetComponent<SpriteRenderer>().sharedMaterial = blackWhite;
-				PlayerPrefs.SetInt("GoogleSignIn", 0);
+				EncryptedPlayerPrefs.SetInt("GoogleSignIn", 0);
 				GoogleSignIn.DefaultInstance.SignOut();
 			}
 		}

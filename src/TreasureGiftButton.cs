@@ -51,6 +51,7 @@ public class TreasureGiftButton : MonoBehaviour
         // Runs on every load, so a value stored by an earlier session always replaces the one set
         // above. With no saved key, the end time is now and the chest counts as ready at once.
         endTreasure = DateTime.Parse(EncryptedPlayerPrefs.GetString("TreasureTime"));
+        InvokeRepeating("TreasureChecker", 0f, 1f);
   
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): a rewarded video and an interstitial.
 // A requested ad loads at once (OnAdLoaded). A shown rewarded video plays to the end: OnAdRewarded with
 // the Reward, then OnAdClosed; StandInAds.CloseNextWithoutReward makes the next one close unrewarded.
-// A shown interstitial opens and closes. Showing an ad that is not loaded does nothing.
+// A shown interstitial opens and closes. Showing an ad that is not loaded does nothing. The rewarded video
+// is one object for the whole run, as the SDK's: Host.Reset keeps its load state and the listeners of static
+// code, and drops the listeners of the objects the reset ended.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -29,7 +31,7 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd
     {
-        static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
+        static readonly RewardBasedVideoAd instance;
         public static RewardBasedVideoAd Instance { get { return instance; } }
 
         internal bool loaded;
@@ -39,6 +41,28 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         RewardBasedVideoAd() { }
+
+        // The object outlives a reset, as the SDK's does (the game keeps it statically), and so do its load
+        // state and the listeners of static code; the listeners of objects the reset ended are dropped.
+        static RewardBasedVideoAd()
+        {
+            instance = new RewardBasedVideoAd();
+            UnityEngine.Host.OnReset += () =>
+            {
+                instance.OnAdLoaded = Living(instance.OnAdLoaded);
+                instance.OnAdRewarded = Living(instance.OnAdRewarded);
+                instance.OnAdClosed = Living(instance.OnAdClosed);
+            };
+        }
+
+        static EventHandler<T> Living<T>(EventHandler<T> handlers)
+        {
+            EventHandler<T> kept = null;
+            if (handlers != null)
+                foreach (EventHandler<T> h in handlers.GetInvocationList())
+                    if (!(h.Target is UnityEngine.Object)) kept += h;
+            return kept;
+        }
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
@@ -91,11 +115,7 @@ namespace GoogleMobileAds.Api
         public void Destroy() { loaded = false; }
     }
 
-    /// <summary>
-    /// Host side of the ads stand-in (tests only). The rewarded video is one object for the whole run, as
-    /// the SDK's is (the game keeps it statically): a reset keeps its subscribers and load state and clears
-    /// what is here.
-    /// </summary>
+    /// <summary>Host side of the ads stand-in (tests only). Cleared by Host.Reset.</summary>
     public static class StandInAds
     {
         internal static bool noRewardNext;

@@ -212,8 +212,21 @@ namespace UnityEngine
         }
         static string NameOf(int id) { return hashes.TryGetValue(id, out string n) ? n : id.ToString(); }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { LastPlayed = stateName; }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { LastPlayed = stateNameHash.ToString(); }
+        /// <summary>How long a state lasts, in seconds at speed 1 (the stand-in has no clips).</summary>
+        public float StateLength = 1f;
+        float playedFrom;
+        double playedAt;
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            LastPlayed = stateName;
+            playedFrom = normalizedTime;
+            playedAt = Now;
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { Play(NameOf(stateNameHash), layer, normalizedTime); }
+
+        double Now { get { return updateMode == AnimatorUpdateMode.UnscaledTime ? Host.unscaledTime : Host.time; } }
 
         public void Rebind()
         {
@@ -222,15 +235,20 @@ namespace UnityEngine
             RebindCount++;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(LastPlayed); }
+        /// <summary>The state last played, and how far it has run since (in whole plays of StateLength).</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            return new AnimatorStateInfo(LastPlayed, playedFrom + (float)((Now - playedAt) * speed / StateLength));
+        }
     }
 
     public struct AnimatorStateInfo
     {
         readonly string state;
-        internal AnimatorStateInfo(string state) { this.state = state; }
+        readonly float time;
+        internal AnimatorStateInfo(string state, float time) { this.state = state; this.time = time; }
         public bool IsName(string name) { return state == name; }
-        public float normalizedTime { get { return 1f; } }
+        public float normalizedTime { get { return time; } }
     }
 
     public class RuntimeAnimatorController : Object { }

@@ -443,7 +443,11 @@ namespace UnityEngine
         /// <summary>Ends every object and clears what the engine keeps, as a fresh start of the app.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects) go.destroyed = true;
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             pendingStarts.Clear();
             coroutines.Clear();

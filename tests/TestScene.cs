@@ -1,15 +1,32 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>Builds the scene objects a job's scripts look up (what the game's scenes hold).</summary>
 static class TestScene
 {
+    static Dictionary<FieldInfo, object> statics;
+
+    /// <summary>A fresh start of the app: the host reset, and the game's static fields as they were at launch.</summary>
+    public static void Fresh()
+    {
+        Host.Reset();
+        if (statics == null)
+            statics = typeof(GameLogic).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        foreach (var kv in statics) kv.Key.SetValue(null, kv.Value);
+    }
+
     /// <summary>A game object under a parent (null for a root), active or not, with the given components.</summary>
     public static GameObject Obj(string name, GameObject parent = null, bool active = true, params Type[] components)
     {
-        var go = new GameObject(name, components);
+        var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent.transform, false);
         if (!active) go.SetActive(false);
+        foreach (Type type in components) go.AddComponent(type);
         return go;
     }
 

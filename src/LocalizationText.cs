@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+/// <summary>
+/// The game's texts in twelve languages, read from Resources/Localization.json: a "languages"
+/// list of codes and, per key, one text for each code in that order. English until SetLanguage
+/// picks another code; a key the file lacks comes back as the key itself.
+/// </summary>
+public static class LocalizationText
+{
+    private static string language = "EN";
+    private static List<string> languages;
+    private static Dictionary<string, string[]> texts;
+
+    /// <summary>
+    /// Takes EN, ES, PO, CHS, CHT, GER, RU, TRK, JP, FR, KR or HD.
+    /// </summary>
+    public static void SetLanguage(string code)
+    {
+        language = code;
+    }
+
+    public static string GetText(string key)
+    {
+        if (texts == null)
+        {
+            LoadTexts();
+        }
+        string[] translations;
+        if (texts.TryGetValue(key, out translations))
+        {
+            return translations[languages.IndexOf(language)];
+        }
+        return key;
+    }
+
+    private static void LoadTexts()
+    {
+        TextAsset file = Resources.Load<TextAsset>("Localization");
+        using (JsonDocument document = JsonDocument.Parse(file.text))
+        {
+            languages = new List<string>();
+            foreach (JsonElement code in document.RootElement.GetProperty("languages").EnumerateArray())
+            {
+                languages.Add(code.GetString());
+            }
+            texts = new Dictionary<string, string[]>();
+            foreach (JsonProperty entry in document.RootElement.GetProperty("texts").EnumerateObject())
+            {
+                string[] translations = new string[languages.Count];
+                int i = 0;
+                foreach (JsonElement text in entry.Value.EnumerateArray())
+                {
+                    translations[i++] = text.GetString();
+                }
+                texts[entry.Name] = translations;
+            }
+        }
+    }
+}

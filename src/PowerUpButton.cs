@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Buy button of one power-up, in the power-ups store or in the offer banner that closing the gear
+/// panel may show (which sets powerupNumber). The tap buys "powerup&lt;n&gt;_id" through the store;
+/// a grant lands in IAPManager or SecretCodes, which call CheckPowerUp.
+/// </summary>
+public class PowerUpButton : MonoBehaviour
+{
+    private Vector3 originalSize;
+    public int powerupNumber;
+    /// <summary>
+    /// Shown while the player holds this power-up ("PowerUp&lt;n&gt;" above 0).
+    /// </summary>
+    public GameObject ownedMark;
+
+    void OnEnable()
+    {
+        CheckPowerUp();
+    }
+
+    void Start()
+    {
+        originalSize = transform.localScale;
+    }
+
+    public void CheckPowerUp()
+    {
+        ownedMark.SetActive(EncryptedPlayerPrefs.GetInt("PowerUp" + powerupNumber) > 0);
+    }
+
+    void OnMouseDown()
+    {
+        transform.localScale *= 0.9f;
+    }
+
+    void OnMouseUp()
+    {
+        transform.localScale = originalSize;
+        IAPManager.Instance.BuyConsumable("powerup" + powerupNumber + "_id");
+    }
+}
