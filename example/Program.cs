@@ -4,8 +4,9 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The start: plays the host's part. It builds the main menu's objects (what the game's scene holds), lets the
-/// scripts wake, then taps the objects named on the command line in order (a path such as
+/// The start: plays the host's part. It builds the start objects (what the game's scene holds: the splash with
+/// GameLogic, ModifyPlayerPrefs, IAPManager, and the main menu the splash fades to), lets the scripts wake, runs
+/// the splash's four seconds, then taps the objects named on the command line in order (a path such as
 /// SettingsHolder/SettingsBanner/Close, or key:Escape for the back key), and prints what changed after each.
 /// Saved preferences are kept in the folder given by --save (default ./save), so a second run sees the first's.
 /// </summary>
@@ -23,7 +24,7 @@ static class Program
         Host.Reset();
         PlayerPrefs.Folder = save;
         Host.Load(BuildMainMenu);
-        Host.Advance(1f);
+        Host.Advance(5f);
         var before = Snapshot();
         Report("start", before, null);
         foreach (string step in steps)
@@ -75,17 +76,44 @@ static class Program
         Obj("Music", cam, true, typeof(AudioSource));
         Animator fade = Obj("Fade", null, true, typeof(Animator)).GetComponent<Animator>();
 
-        GameObject mainMenu = Obj("MainMenu");
+        // GameLogic sleeps until the splash wakes it; its fish and treasures are the scene's data.
+        GameObject logicObject = Obj("GameLogic", null, false);
+        var logic = logicObject.AddComponent<GameLogic>();
+        for (int n = 0; n < 12; n++)
+            logic.fishes.Add(new FishData { partName = new[] { "Body", "FinRight" }, assetsPositions = new Vector3[2], sprites = new Sprite[2], sortLayer = new int[2], isMirrored = true, climateNumber = 1 + n % 6 });
+        for (int t = 0; t < 4; t++) logic.treasures.Add(new TreasureData());
+        logic.balloons = new[] { Obj("Balloon0", logicObject), Obj("Balloon1", logicObject) };
+
+        GameObject mainMenu = Obj("MainMenu", null, false);
+        GameObject splash = Obj("Splash");
+        GameObject fishes = Obj("Fishes", Obj("Holder", splash));
+        fishes.AddComponent<AudioSource>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject puppet = Obj("Puppet", Obj("Fish", Obj("Slot" + i, fishes, false), true, typeof(Animator)), true, typeof(Animator));
+            for (int j = 0; j < 3; j++) Obj("Part" + j, puppet, true, typeof(SpriteRenderer));
+        }
+        var build = fishes.AddComponent<FishBuild>();
+        build.gameLogic = logic;
+        build.fade = fade;
+        build.backGround = Obj("Background", null, false);
+        build.mainMenu = mainMenu;
+
+        var prefs = Obj("ModifyPlayerPrefs").AddComponent<ModifyPlayerPrefs>();
+        prefs.gameLogic = logic;
+        prefs.runnerGame = Obj("Runner", null, false);
+        prefs.keys = new List<string> { "coin_currency_ID", "jewel_currency_ID", "Tutorial", "FishNumbers", "Level" };
+        Obj("IAPManager", null, true, typeof(AudioFromAnim), typeof(IAPManager));
+
         GameObject settingsBanner = Panel("SettingsHolder", true);
         GameObject aboutBanner = Panel("AboutHolder");
         GameObject languageBanner = Panel("LanguageHolder");
         GameObject exitBanner = Panel("ExitHolder");
         GameObject musicTexts = Obj("Music", settingsBanner), sfxTexts = Obj("SFX", settingsBanner);
+        int toggleNumber = 1;
         foreach (GameObject toggle in new[] { musicTexts, sfxTexts })
-        {
-            Obj("On", toggle, true, typeof(BoxCollider2D));
-            Obj("Off", toggle, true, typeof(BoxCollider2D));
-        }
+            foreach (string state in new[] { "On", "Off" })
+                Button(state, toggle, typeof(MusicSFX)).AddComponent<EasyFontTextMesh>().GetComponent<MusicSFX>().musicSfx = toggleNumber++;
 
         var settings = Button("Settings", mainMenu, typeof(SettingsButton)).GetComponent<SettingsButton>();
         settings.mainMenu = mainMenu;
@@ -142,6 +170,8 @@ static class Program
         foreach (string key in PlayerPrefs.Keys) s["pref " + key] = PlayerPrefs.GetString(key, PlayerPrefs.GetInt(key).ToString());
         for (int i = 0; i < Host.OpenedUrls.Count; i++) s["url " + i] = Host.OpenedUrls[i];
         if (Host.Quitted) s["quit"] = "yes";
+        s["music"] = Camera.main.transform.GetChild(0).GetComponent<AudioSource>().isPlaying ? "playing" : "off";
+        s["main menu"] = GameObject.Find("MainMenu") != null ? "shown" : "hidden";
         return s;
     }
 

@@ -8,28 +8,38 @@ using GoogleMobileAds.Api;
 /// </summary>
 public static class AdsController
 {
-    // Google's sample ad units.
-    private const string appId = "ca-app-pub-3940256099942544~3347511713";
-    private const string rewardedUnitId = "ca-app-pub-3940256099942544/5224354917";
-    private const string interstitialUnitId = "ca-app-pub-3940256099942544/1033173712";
+    private const string appId = "YOUR_ADMOB_APP_ID";
+    private const string rewardedUnitId = "YOUR_REWARDED_AD_UNIT_ID";
+    private const string interstitialUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
-    public static bool Loaded;
+    private static bool loaded;
+    private static RewardBasedVideoAd video;
+    private static InterstitialAd interstitial;
+
+    public static bool Loaded
+    {
+        get { Initialise(); return loaded; }
+        set { loaded = value; }
+    }
 
     /// <summary>
     /// Callers add their OnAdRewarded/OnAdClosed handlers just before ShowRewardedAd and remove
     /// them once paid.
     /// </summary>
-    public static RewardBasedVideoAd rewardBasedVideoAd;
-
-    private static InterstitialAd interstitial;
-
-    static AdsController()
+    public static RewardBasedVideoAd rewardBasedVideoAd
     {
+        get { Initialise(); return video; }
+    }
+
+    private static void Initialise()
+    {
+        if (video != null)
+            return;
         MobileAds.Initialize(appId);
 
-        rewardBasedVideoAd = RewardBasedVideoAd.Instance;
-        rewardBasedVideoAd.OnAdLoaded += HandleRewardBasedVideoLoaded;
-        rewardBasedVideoAd.OnAdClosed += HandleRewardBasedVideoClosed;
+        video = RewardBasedVideoAd.Instance;
+        video.OnAdLoaded += HandleRewardBasedVideoLoaded;
+        video.OnAdClosed += HandleRewardBasedVideoClosed;
         RequestRewardBasedVideo();
 
         RequestInterstitial();
@@ -45,6 +55,7 @@ public static class AdsController
 
     public static void ShowInterstitialAd()
     {
+        Initialise();
         if (interstitial.IsLoaded())
         {
             interstitial.Show();
@@ -53,7 +64,7 @@ public static class AdsController
 
     private static void RequestRewardBasedVideo()
     {
-        rewardBasedVideoAd.LoadAd(new AdRequest.Builder().Build(), rewardedUnitId);
+        video.LoadAd(new AdRequest.Builder().Build(), rewardedUnitId);
     }
 
     private static void RequestInterstitial()
@@ -65,12 +76,12 @@ public static class AdsController
 
     private static void HandleRewardBasedVideoLoaded(object sender, EventArgs args)
     {
-        Loaded = true;
+        loaded = true;
     }
 
     private static void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
-        Loaded = false;
+        loaded = false;
         RequestRewardBasedVideo();
     }
 

@@ -18,5 +18,5 @@ public class EasyFontTextMesh : MonoBehaviour
     public int SortingLayerOrder { get { return sortingLayerOrder; } set { sortingLayerOrder = value; } }
 
     /// <summary>Rebuilds the mesh from the properties; there is no mesh here, the properties are the text.</summary>
-    public void RefreshMesh(bool updateTexCoods, bool updateColor) { }
+    public void RefreshMesh(bool updateTexCoords, bool updateColor) { }
 }

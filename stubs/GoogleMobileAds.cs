@@ -2,8 +2,7 @@
 // A requested ad loads at once (OnAdLoaded). A shown rewarded video plays to the end: OnAdRewarded with
 // the Reward, then OnAdClosed; StandInAds.CloseNextWithoutReward makes the next one close unrewarded.
 // A shown interstitial opens and closes. Showing an ad that is not loaded does nothing. The rewarded video
-// is one object for the whole run, as the SDK's: Host.Reset keeps its load state and the listeners of static
-// code, and drops the listeners of the objects the reset ended.
+// is one object for the app's run, as the SDK's: Host.Reset, a new start, makes a new one.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -31,7 +30,7 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd
     {
-        static readonly RewardBasedVideoAd instance;
+        static RewardBasedVideoAd instance = new RewardBasedVideoAd();
         public static RewardBasedVideoAd Instance { get { return instance; } }
 
         internal bool loaded;
@@ -42,26 +41,9 @@ namespace GoogleMobileAds.Api
 
         RewardBasedVideoAd() { }
 
-        // The object outlives a reset, as the SDK's does (the game keeps it statically), and so do its load
-        // state and the listeners of static code; the listeners of objects the reset ended are dropped.
         static RewardBasedVideoAd()
         {
-            instance = new RewardBasedVideoAd();
-            UnityEngine.Host.OnReset += () =>
-            {
-                instance.OnAdLoaded = Living(instance.OnAdLoaded);
-                instance.OnAdRewarded = Living(instance.OnAdRewarded);
-                instance.OnAdClosed = Living(instance.OnAdClosed);
-            };
-        }
-
-        static EventHandler<T> Living<T>(EventHandler<T> handlers)
-        {
-            EventHandler<T> kept = null;
-            if (handlers != null)
-                foreach (EventHandler<T> h in handlers.GetInvocationList())
-                    if (!(h.Target is UnityEngine.Object)) kept += h;
-            return kept;
+            UnityEngine.Host.OnReset += () => instance = new RewardBasedVideoAd();
         }
 
         public void LoadAd(AdRequest request, string adUnitId)

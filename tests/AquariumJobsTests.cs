@@ -13,7 +13,7 @@ public class AquariumJobsTests
 
     public AquariumJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
         TanksButton.isTank = false;
     }
 

@@ -13,24 +13,11 @@ using static TestScene;
 /// First-run language and cloud start, the language panel and task text, weather and events, the
 /// remember banner, the cloud save and restore, and Google sign-in.
 /// </summary>
-public class ClimateCloudJobsTests : IDisposable
+public class ClimateCloudJobsTests
 {
     public ClimateCloudJobsTests()
     {
-        Host.Reset();
-        DropSaveHandlers();
-        EncryptedPlayerPrefs.restoring = false;
-        ClimateLogic.redEnvelopeActive = false;
-        LocalizationText.SetLanguage("EN");
-    }
-
-    // ModifyPlayerPrefs never unsubscribes its cloud save, and the event is static: the objects of
-    // an ended test must not save into the next test's cloud.
-    public void Dispose() { DropSaveHandlers(); }
-
-    static void DropSaveHandlers()
-    {
-        typeof(EncryptedPlayerPrefs).GetField("OnValueChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        TestScene.Fresh();
     }
 
     static string Text(string code, string key)

@@ -17,7 +17,7 @@ public class CoreJobsTests
 
     public CoreJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
         LocalizationText.SetLanguage("EN");
         EPP.restoring = false;
     }
@@ -78,7 +78,7 @@ public class CoreJobsTests
         Assert.Equal("0000", EPP.GetString("Treasures"));
 
         // An older save: 11 fish caught once, 10 legendaries, 3 treasures. The new fish and legendary start uncaught.
-        Host.Reset();
+        TestScene.Fresh();
         EPP.SetString("FishNumbers", new string('1', 11) + new string('2', 10));
         EPP.SetString("Treasures", "101");
         SplashScene();
@@ -254,11 +254,11 @@ public class CoreJobsTests
         Assert.True(daily.gameObject.activeSelf);
         Assert.False(dailyBanner.transform.parent.gameObject.activeSelf);
 
-        Host.Reset();
+        TestScene.Fresh();
         DailyScene(2, 3);
         Assert.False(daily.gameObject.activeSelf);
 
-        Host.Reset();
+        TestScene.Fresh();
         DailyScene(10, 10);
         Assert.True(daily.gameObject.activeSelf);
         Assert.Equal(0, EPP.GetInt("DailyRewards"));
@@ -282,7 +282,7 @@ public class CoreJobsTests
         Assert.False(confirm.activeSelf);
         Assert.True(days.transform.GetChild(3).GetChild(0).gameObject.activeSelf);
 
-        Host.Reset();
+        TestScene.Fresh();
         DailyScene(3, 3);
         confirm.SetActive(true);
         Assert.True(Host.Tap(rewards[1].gameObject));
@@ -384,7 +384,7 @@ public class CoreJobsTests
         Assert.All(deck, c => Assert.Same(grey, c.GetComponent<SpriteRenderer>().sharedMaterial));
         Assert.False(Host.Tap(deck[0].gameObject));
 
-        Host.Reset();
+        TestScene.Fresh();
         EPP.SetString("FishNumbers", "0123");
         EPP.SetString("Treasures", "01");
         CardsScene();

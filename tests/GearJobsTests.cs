@@ -13,7 +13,7 @@ public class GearJobsTests
 {
     public GearJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
     }
 
     static int Order(GameObject go) { return go.GetComponentsInChildren<SpriteRenderer>().First().sortingOrder; }
@@ -83,7 +83,6 @@ public class GearJobsTests
         EncryptedPlayerPrefs.SetInt("Slot1LineLife2", 0);
         line2.LineLogic();
         Tap(line2.gameObject);
-        AdsController.Loaded = AdsController.rewardBasedVideoAd.IsLoaded();
         Tap(s.adRepair);
         Assert.Equal(1, StandInAds.RewardedShown);
         Assert.Equal(500, Coins);
@@ -114,7 +113,6 @@ public class GearJobsTests
         Assert.Same(s.gearOption.GetComponent<GearOption>().yellowBait, s.gearOption.GetComponent<SpriteRenderer>().sprite);
 
         Tap(s.baits[3].gameObject);
-        AdsController.Loaded = AdsController.rewardBasedVideoAd.IsLoaded();
         Tap(s.adRepair);
         Assert.Equal(40, Coins);
         Assert.Equal(5, EncryptedPlayerPrefs.GetInt("BaitQuantity3"));
@@ -490,9 +488,6 @@ class GearScene
     public static GearScene Build()
     {
         var s = new GearScene();
-        typeof(CatConstructor).GetField("hasCat", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true); // a fresh start of the app
-        IAPManager.m_StoreController = null;
-        AchievementVerifier.Instance = null;
         Host.Load(s.Make);
         return s;
     }

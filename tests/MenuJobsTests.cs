@@ -11,7 +11,7 @@ public class MenuJobsTests
 
     public MenuJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
         Host.Load(() =>
         {
             MainCamera();

@@ -61,7 +61,7 @@ public class MiniGameJobsTests
 
     public MiniGameJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
         AquariumGameLogic3.fishSelected = 0;
     }
 

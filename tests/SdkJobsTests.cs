@@ -13,7 +13,7 @@ public class SdkJobsTests
 
     public SdkJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
     }
 
     // The main menu behind a panel, its input off while the panel is up.
@@ -91,6 +91,7 @@ public class SdkJobsTests
             bubbles = Obj("Bubbles", null, true, typeof(ParticleSystem), typeof(BubbleAquarium));
             touches = Obj("Touches", null, true, typeof(ParticleSystem), typeof(ParticlesAquarium));
         });
+        ParticleSystem touchParticles = touches.GetComponent<ParticleSystem>();
         bubbles.SetActive(false);
         Object.Destroy(touches);
         Host.Frame();
@@ -98,7 +99,7 @@ public class SdkJobsTests
         StandInTouch.Touch(fish, Vector3.zero);
 
         Assert.Equal(0, bubbles.GetComponent<ParticleSystem>().particleCount);
-        Assert.Equal(0, touches.GetComponent<ParticleSystem>().particleCount);
+        Assert.Equal(0, touchParticles.particleCount);
     }
 
     [Fact]

@@ -10,7 +10,7 @@ public class StoreJobsTests
 {
     public StoreJobsTests()
     {
-        Host.Reset();
+        TestScene.Fresh();
     }
 
     static int Vip { get { return EncryptedPlayerPrefs.GetInt("VIPMember"); } }
@@ -55,7 +55,6 @@ public class StoreJobsTests
         Assert.Equal(6, EncryptedPlayerPrefs.GetInt("GearUnlock"));
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("CatCollection"));
 
-        AdsController.Loaded = AdsController.rewardBasedVideoAd.IsLoaded();
         Tap(s.packs[0]);
         Assert.Equal(1, StandInAds.RewardedShown);
         Assert.Equal(3250, Coins);

@@ -7,17 +7,17 @@ using UnityEngine;
 /// <summary>Builds the scene objects a job's scripts look up (what the game's scenes hold).</summary>
 static class TestScene
 {
-    static Dictionary<FieldInfo, object> statics;
+    static Dictionary<FieldInfo, object> launch;
 
     /// <summary>A fresh start of the app: the host reset, and the game's static fields as they were at launch.</summary>
     public static void Fresh()
     {
         Host.Reset();
-        if (statics == null)
-            statics = typeof(GameLogic).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+        if (launch == null)
+            launch = typeof(GameLogic).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
                 .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
-        foreach (var kv in statics) kv.Key.SetValue(null, kv.Value);
+        foreach (var kv in launch) kv.Key.SetValue(null, kv.Value);
     }
 
     /// <summary>A game object under a parent (null for a root), active or not, with the given components.</summary>
