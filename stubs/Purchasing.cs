@@ -11,9 +11,9 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult { Complete, Pending }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
-    public enum PurchaseFailureReason { UserCancelled, PaymentDeclined, ProductUnavailable }
+    public enum PurchaseFailureReason { UserCancelled }
 
     public interface IPurchasingModule { }
 

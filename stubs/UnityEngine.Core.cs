@@ -40,11 +40,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return FindObjectsOfType<T>().FirstOrDefault();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
@@ -66,8 +61,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -85,8 +78,6 @@ namespace UnityEngine
         {
             get { return !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SetActive(bool value)
         {
             if (active == value) return;
@@ -147,40 +138,25 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return transform.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return transform.GetComponent(type); }
         public T[] GetComponents<T>() { return transform.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        /// <summary>Calls the method on every script of the object, as an animation event does.</summary>
+        public void SendMessage(string methodName, object value = null)
         {
             bool received = false;
             foreach (Component c in components.ToList())
                 if (c is MonoBehaviour mb) received |= Host.Message(mb, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                throw new MissingMethodException("SendMessage " + methodName + " has no receiver on " + name);
+            if (!received) Debug.Log("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
         {
             return Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {
@@ -194,11 +170,6 @@ namespace UnityEngine
         {
             foreach (Component c in gameObject.components) if (c is T t && !c.destroyed) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
         public T[] GetComponents<T>()
@@ -228,12 +199,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
-        }
-
-        public bool CompareTag(string t) { return gameObject.tag == t; }
+        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -250,7 +216,6 @@ namespace UnityEngine
             }
         }
         internal virtual void EnabledChanged(bool value) { }
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -293,17 +258,8 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Host.FindMethod(GetType(), methodName, 0);
-            var co = StartCoroutine((IEnumerator)m.Invoke(this, null));
-            if (co != null) co.methodName = methodName;
-            return co;
-        }
-
         public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => c.root == routine); }
         public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation(this, methodName, time, -1f)); }
@@ -315,10 +271,6 @@ namespace UnityEngine
 
         public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Any(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return Host.invokes.Any(i => i.owner == this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -354,7 +306,6 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal string methodName;
         internal bool done;
         Func<bool> ready = () => true;
 
@@ -419,9 +370,8 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static readonly List<string> Logs = new List<string>();
         public static bool Quitted;
-        /// <summary>Builds the scene that SceneManager.LoadScene asks for (its build index; -1 for a name).</summary>
+        /// <summary>Builds the scene that SceneManager.LoadScene asks for (its build index).</summary>
         public static Action<int> SceneLoader;
-        public static string LoadedSceneName;
         /// <summary>Raised by Reset, so the stand-ins of the SDKs can clear what they keep.</summary>
         public static event Action OnReset;
 
@@ -466,7 +416,6 @@ namespace UnityEngine
             Logs.Clear();
             Quitted = false;
             SceneLoader = null;
-            LoadedSceneName = null;
             PlayerPrefs.Clear();
             OnReset?.Invoke();
         }

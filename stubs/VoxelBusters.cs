@@ -101,10 +101,8 @@ namespace VoxelBusters.NativePlugins
 
         public void Authenticate(AuthenticationCompletion _onCompletion)
         {
-            string error = StandInNative.failAuthenticate;
-            StandInNative.failAuthenticate = null;
-            IsAuthenticated = error == null;
-            _onCompletion?.Invoke(IsAuthenticated, error);
+            IsAuthenticated = true;
+            _onCompletion?.Invoke(true, null);
         }
 
         public override string ToString()
@@ -229,9 +227,8 @@ namespace VoxelBusters.NativePlugins
 
         /// <summary>Scheduled notifications by id.</summary>
         internal readonly Dictionary<string, CrossPlatformNotification> scheduled = new Dictionary<string, CrossPlatformNotification>();
-        internal NotificationType registeredTypes;
 
-        public void RegisterNotificationTypes(NotificationType _notificationTypes) { registeredTypes = _notificationTypes; }
+        public void RegisterNotificationTypes(NotificationType _notificationTypes) { }
 
         public string ScheduleLocalNotification(CrossPlatformNotification _notification)
         {
@@ -290,8 +287,6 @@ namespace VoxelBusters.NativePlugins
     /// <summary>Host side of the plugins stand-in (tests only). Cleared by Host.Reset.</summary>
     public static class StandInNative
     {
-        internal static string failAuthenticate;
-
         /// <summary>Alert dialogs shown and not answered yet, oldest first.</summary>
         public static readonly List<AlertDialog> Dialogs = new List<AlertDialog>();
         /// <summary>Game-service views shown: "Achievements", "Leaderboard &lt;id&gt; &lt;scope&gt;".</summary>
@@ -305,16 +300,12 @@ namespace VoxelBusters.NativePlugins
         {
             Host.OnReset += () =>
             {
-                failAuthenticate = null;
                 Dialogs.Clear();
                 ViewsShown.Clear();
                 SharedSheets.Clear();
                 ShareResult = eShareResult.CLOSED;
             };
         }
-
-        /// <summary>The next LocalUser.Authenticate fails with this error.</summary>
-        public static void FailNextAuthenticate(string error = "Sign-in failed") { failAuthenticate = error; }
 
         /// <summary>Presses the button with this text on the newest open dialog holding it.</summary>
         public static void Press(string buttonText)
@@ -332,8 +323,6 @@ namespace VoxelBusters.NativePlugins
 
         /// <summary>Scheduled local notifications by id.</summary>
         public static IReadOnlyDictionary<string, CrossPlatformNotification> Notifications { get { return NPBinding.NotificationService.scheduled; } }
-
-        public static NotificationType RegisteredNotificationTypes { get { return NPBinding.NotificationService.registeredTypes; } }
 
         /// <summary>Images attached to a share sheet.</summary>
         public static IList<Texture2D> ImagesOf(ShareSheet sheet) { return sheet.images; }

@@ -17,7 +17,7 @@ static class Catalog
             gl.fishes.Add(new FishData
             {
                 partName = new[] { "F" + n + "Body", "F" + n + "FinRight", "F" + n + "Mouth" },
-                assetsPositions = new[] { Vector3.zero, Vector3.right, Vector3.left },
+                assetsPositions = new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(-1, 0, 0) },
                 sprites = new[] { new Sprite { name = "F" + n }, new Sprite(), new Sprite() },
                 sortLayer = new[] { 0, 1, 2 },
                 isMirrored = n % 2 == 1,
