@@ -384,6 +384,16 @@ public class AquariumJobsTests
         Assert.True(Shown(leftDesc) && Shown(rightDesc));
         Assert.Equal("F18Body", Tile(3).transform.GetChild(1).GetChild(0).GetChild(0).name);
 
+        Assert.True(Host.Tap(leftDesc));
+        Host.Frame();
+        Assert.Equal((0, 3), (ArrowsFishCollection.pagesSection, ArrowsFishDescription.currentFish));
+        Assert.Equal("F3Body", Shown());
+        Assert.Equal(LocalizationText.GetText("FishName3"), nameText.Text);
+        Assert.Equal(2, Lit());
+        Assert.False(Shown(leftDesc));
+        Assert.True(Host.Tap(rightDesc));
+        Host.Frame();
+
         Assert.True(Host.Tap(closeDesc));
         Host.Advance(0.5f);
         Assert.False(descHolder.activeSelf);

@@ -140,10 +140,20 @@ public class ClimateCloudJobsTests
 
         Assert.True(Host.Tap(leaderboard));
         Assert.Equal("Leaderboard Captured Fishes ALL_TIME", StandInNative.ViewsShown[1]);
+
+        // Signed out again: the leaderboard signs in before its view; signed in, achievements show at once.
+        Assert.True(Host.Tap(connect));
+        Assert.Equal(0, EncryptedPlayerPrefs.GetInt("GoogleSignIn"));
+        Assert.True(Host.Tap(leaderboard));
+        WaitFor(() => StandInNative.ViewsShown.Count == 3);
+        Assert.Equal("Leaderboard Captured Fishes ALL_TIME", StandInNative.ViewsShown[2]);
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("GoogleSignIn"));
+        Assert.True(Host.Tap(achievements));
+        Assert.Equal("Achievements", StandInNative.ViewsShown[3]);
     }
 
     [Fact]
-    public void CloudSave_AfterTheTutorial_SavesTheKeys_MergingTheFishString_AndNothingWhileRestoring()
+    public void CloudSave_AfterTheTutorial_SavesTheKeys_MergingTheFishString()
     {
         Application.platform = RuntimePlatform.IPhonePlayer;
         EncryptedPlayerPrefs.SetInt("Tutorial", 9);
@@ -158,11 +168,6 @@ public class ClimateCloudJobsTests
         Assert.Equal(3L, StandInNative.Cloud["Level"]);
         Assert.Equal("1120", StandInNative.Cloud["FishNumbers"]);
         Assert.False(StandInNative.Cloud.ContainsKey("jewel_currency_ID"));
-
-        EncryptedPlayerPrefs.restoring = true;
-        EncryptedPlayerPrefs.SetInt("coin_currency_ID", 999);
-        EncryptedPlayerPrefs.restoring = false;
-        Assert.Equal(150L, StandInNative.Cloud["coin_currency_ID"]);
     }
 
     [Theory]
@@ -215,7 +220,7 @@ public class ClimateCloudJobsTests
         Assert.Equal("120200000000", EncryptedPlayerPrefs.GetString("FishNumbers"));
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("RestoreSuccess"));
         Assert.False(EncryptedPlayerPrefs.restoring);
-        // The restore finished the tutorial, yet its writes saved nothing back.
+        // The restore finished the tutorial, yet its writes saved nothing back (nothing is saved while restoring).
         Assert.Equal("120100000000", StandInNative.Cloud["FishNumbers"]);
     }
 

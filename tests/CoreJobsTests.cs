@@ -588,14 +588,16 @@ public class CoreJobsTests
     }
 
     [Fact]
-    public void TutorialConversation_LoadsTheFileOfEachLanguage()
+    public void GameLogic_LoadsTheTutorialFileOfEachLanguage()
     {
         var firstLines = new HashSet<string>();
         for (int language = 0; language <= 11; language++)
         {
+            TestScene.Fresh();
             PlayerPrefs.SetInt("language", language);
-            var tutorial = new TutorialConversation();
-            tutorial.LoadDialogueTree();
+            GameLogic logic = null;
+            Host.Load(() => { MainCamera(); logic = Obj("GameLogic", null, true, typeof(GameLogic)).GetComponent<GameLogic>(); });
+            TutorialConversation tutorial = logic.tutorialTexts;
             Assert.Equal((0, 1), (tutorial.TutorialNodeId(), tutorial.DestinationNode()));
             firstLines.Add(tutorial.CatNodeText());
         }

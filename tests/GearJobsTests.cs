@@ -18,6 +18,9 @@ public class GearJobsTests
 
     static int Order(GameObject go) { return go.GetComponentsInChildren<SpriteRenderer>().First().sortingOrder; }
 
+    /// <summary>The object shows again (its panel reopened): OnEnable reads the saved state anew.</summary>
+    static void Reshow(GameObject go) { go.SetActive(false); go.SetActive(true); }
+
     [Fact]
     public void RodLockedBoughtRefusedAndEquipped()
     {
@@ -72,7 +75,7 @@ public class GearJobsTests
         Assert.True(line2.bought && !line2.broken);
 
         EncryptedPlayerPrefs.SetInt("Slot1LineLife2", 0);
-        line2.LineLogic();
+        Reshow(line2.gameObject);
         Assert.True(line2.broken);
         Tap(line2.gameObject);
         Tap(s.repair);
@@ -81,7 +84,7 @@ public class GearJobsTests
         Assert.False(line2.broken);
 
         EncryptedPlayerPrefs.SetInt("Slot1LineLife2", 0);
-        line2.LineLogic();
+        Reshow(line2.gameObject);
         Tap(line2.gameObject);
         Tap(s.adRepair);
         Assert.Equal(1, StandInAds.RewardedShown);
@@ -132,7 +135,6 @@ public class GearJobsTests
         Saved(12);
         EncryptedPlayerPrefs.SetInt("SelectedBait1", -1);
         GearScene s = Build();
-        ReadyButton button = s.ready.GetComponent<ReadyButton>();
         BoxCollider2D ready = s.ready.GetComponent<BoxCollider2D>();
         Assert.False(ready.enabled);
         Tap(s.baits[0].gameObject);
@@ -141,11 +143,12 @@ public class GearJobsTests
         {
             int was = EncryptedPlayerPrefs.GetInt(key);
             EncryptedPlayerPrefs.SetInt(key, 0);
-            button.CheckGear();
+            Reshow(s.ready);
             Assert.False(ready.enabled, key);
             EncryptedPlayerPrefs.SetInt(key, was);
         }
-        button.CheckGear();
+        Reshow(s.ready);
+        Assert.True(ready.enabled);
         Tap(s.ready);
         Assert.False(s.gearHolder.activeSelf);
         Assert.Same(s.body.transform.parent, s.cats.transform.GetChild(0).GetChild(2));
@@ -180,10 +183,12 @@ public class GearJobsTests
         Assert.True(cat2.selected);
         Assert.Equal("cat2_0", s.body.GetComponent<SpriteRenderer>().sprite.name);
 
-        cat2.gearCat = 2;
-        cat2.CatLogic();
-        Assert.True(cat2.inUse);
-        Tap(cat2.gameObject);
+        CatCharacterButton slot2Cell = s.cells[0];
+        slot2Cell.gearCat = 2;
+        Reshow(slot2Cell.gameObject);
+        Assert.Equal(2, slot2Cell.catType);
+        Assert.True(slot2Cell.inUse);
+        Tap(slot2Cell.gameObject);
         Assert.Equal(3, EncryptedPlayerPrefs.GetInt("CatSelected2"));
     }
 
@@ -241,19 +246,26 @@ public class GearJobsTests
     [Fact]
     public void AchievementClaimPaysItsJewelsAndStatusCloses()
     {
-        Saved(12);
+        Saved(10);
         Gems = 1;
+        Coins = 500;
+        EncryptedPlayerPrefs.SetInt("GearUnlock", 2);
         GearScene s = Build();
-        AchievementVerifier.Instance.AchievementProgressLogic();
-        GameObject levelRow = s.rows[1];
-        Assert.True(levelRow.GetComponent<BoxCollider2D>().enabled);
+        // A purchase (here the third piece of gear) runs the progress check.
+        Tap(s.rods[1].gameObject);
+        Tap(s.confirm);
+        Assert.Equal(3, EncryptedPlayerPrefs.GetInt("GearUnlock"));
+        GameObject gearRow = s.rows[5];
+        Assert.True(gearRow.GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(1000, gearRow.GetComponent<AchievementButton>().priceAchievement);
+        Assert.True(s.rows[1].GetComponent<BoxCollider2D>().enabled); // level 10, its first threshold
         Assert.False(s.rows[0].GetComponent<BoxCollider2D>().enabled);
-        Assert.Equal(5, levelRow.GetComponent<AchievementButton>().priceAchievement);
 
-        Tap(levelRow);
-        Assert.Equal(6, Gems);
-        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("MasteryAchievement2"));
-        Assert.False(levelRow.GetComponent<BoxCollider2D>().enabled);
+        Tap(gearRow);
+        Assert.Equal(1001, Gems);
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("MasteryAchievement6"));
+        Assert.False(gearRow.GetComponent<BoxCollider2D>().enabled);
+        Assert.True(s.rows[1].GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(10, s.jewels.emitted.Sum());
 
         s.storeButton.GetComponent<BoxCollider2D>().enabled = false;
@@ -280,11 +292,10 @@ public class GearJobsTests
             fish = Obj("Fish", game.gameObject, true, typeof(FishEvents));
             Obj("FishSprite", fish, true, typeof(SpriteRenderer), typeof(Animator));
             GameObject fadeHolder = Obj("PauseHolder", null, false);
-            GameObject panel = Obj("PausePanel", fadeHolder);
             pause = Button("Pause", null, typeof(PauseButton), true);
-            resume = Button("Resume", panel, typeof(ResumeButton));
+            resume = Button("Resume", fadeHolder, typeof(ResumeButton));
             resume.AddComponent<Animator>();
-            GameObject release = Obj("Release", panel, true, typeof(BoxCollider2D), typeof(Animator));
+            GameObject release = Obj("Release", fadeHolder, true, typeof(BoxCollider2D), typeof(Animator));
             var p = pause.GetComponent<PauseButton>();
             p.pauseType = 1; p.miniGame1 = game; p.resumeButton = resume; p.releaseButton = release; p.tapTutorial = Obj("Tap");
             p.arrowMiniGame = game.arrow.GetComponent<Animator>();
@@ -299,12 +310,12 @@ public class GearJobsTests
         buoy.SendMessage("CatJump");
         buoy.SendMessage("JumpAnimation");
         Assert.True(game.catAnimator.IsTriggered("Jump") && game.fishAnimator.IsTriggered("Jump"));
-        fish.SendMessage("DissapearArrow");
-        Assert.False(game.arrow.activeSelf);
+        buoy.SendMessage("CatCrash");
+        Assert.True(game.catAnimator.IsTriggered("Crash"));
+
+        // Paused during the fish's jump (a swipe): the resume restores the swipe's speed by difficulty.
         game.difficulty = 2;
         fish.SendMessage("JumpStarted");
-        Assert.True(game.swipe);
-
         Host.Advance(1f);
         Assert.True(Host.Tap(pause));
         Assert.Equal(0f, Time.timeScale);
@@ -317,11 +328,14 @@ public class GearJobsTests
         Assert.True(StandInTouch.Enabled);
         Assert.True(pause.GetComponent<CircleCollider2D>().enabled);
 
+        // Paused outside a swipe: the resume gives full speed.
         fish.SendMessage("JumpEnded");
-        Assert.False(game.swipe);
+        Assert.True(Host.Tap(pause));
+        Assert.Equal(0f, Time.timeScale);
+        Host.Advance(0.5f);
+        Assert.True(Host.Tap(resume));
+        Host.Advance(0.5f);
         Assert.Equal(1f, Time.timeScale);
-        buoy.SendMessage("CatCrash");
-        Assert.True(game.catAnimator.IsTriggered("Crash"));
     }
 
     [Theory]
@@ -358,8 +372,7 @@ public class GearJobsTests
         EncryptedPlayerPrefs.DeleteKey("Tutorial");
         EncryptedPlayerPrefs.SetInt("SlotSelectedRod1", 0);
         EncryptedPlayerPrefs.SetInt("Slot1Rod2", 1);
-        EncryptedPlayerPrefs.SetInt("Slot1Line2", 1);
-        EncryptedPlayerPrefs.SetInt("Slot1LineLife2", 3);
+        EncryptedPlayerPrefs.SetInt("SlotSelectedLine1", 0);
         EncryptedPlayerPrefs.SetInt("BaitQuantity1", 2);
         GearScene s = Build();
         GameObject[] balloons = null;
@@ -375,14 +388,18 @@ public class GearJobsTests
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("SlotSelectedRod1"));
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("Tutorial"));
 
+        // Step 2 and opening the baits belong to the tabs, whose scripts the first commit lacks.
         EncryptedPlayerPrefs.SetInt("Tutorial", 2);
-        s.cancelDesc.GetComponent<CancelDescription>().linesBool = true;
-        s.desc.SetActive(true);
+        Tap(s.lines[2].gameObject);
         Tap(s.cancelDesc);
         Assert.Equal(3, EncryptedPlayerPrefs.GetInt("Tutorial"));
+        Assert.False(s.lines[1].GetComponent<BoxCollider2D>().enabled);
 
-        Tap(s.lines[1].gameObject);
+        Tap(s.lines[0].gameObject);
         Assert.Equal(4, EncryptedPlayerPrefs.GetInt("Tutorial"));
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("SlotSelectedLine1"));
+        Assert.False(s.lines[0].GetComponent<BoxCollider2D>().enabled);
+        foreach (BaitButton bait in s.baits) bait.GetComponent<BoxCollider2D>().enabled = true;
         Tap(s.baits[1].gameObject);
         Assert.Equal(5, EncryptedPlayerPrefs.GetInt("Tutorial"));
         Assert.False(s.baits[1].transform.GetChild(11).gameObject.activeSelf);

@@ -466,6 +466,35 @@ public class MiniGameJobsTests
     }
 
     [Fact]
+    public void RunnerBarriersPuffAsTheyComeOn()
+    {
+        Barrier1Controller single = null;
+        Barrier2Controller pair = null;
+        Host.Load(() =>
+        {
+            single = Add<Barrier1Controller>("Barrier1", null, typeof(Animator));
+            single.typeBarrier = 0.25f;
+            single.barrierNumber = 2;
+            pair = Add<Barrier2Controller>("Barrier2", null, typeof(Animator));
+            pair.circleBalloon = 1;
+            foreach (GameObject barrier in new[] { single.gameObject, Obj("Balloon", pair.gameObject), Obj("Balloon", pair.gameObject) })
+                Obj("Hit", Anim("Sprite", barrier).gameObject, true, typeof(CircleCollider2D), typeof(ParticleSystem)).GetComponent<Collider2D>().enabled = false;
+        });
+        Transform[] balloons = { single.transform.GetChild(0), pair.transform.GetChild(0).GetChild(0), pair.transform.GetChild(1).GetChild(0) };
+        AnimatorStateInfo state = single.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+        Assert.True(state.IsName("Movement"));
+        Assert.Equal(0.5f, state.normalizedTime);
+        Assert.All(balloons, b => Assert.True(b.GetComponent<Animator>().GetBool("Puff")));
+        Assert.All(balloons, b => Assert.True(b.GetChild(0).GetComponent<CircleCollider2D>().enabled));
+        Assert.All(balloons, b => Assert.Equal(0.9f, Mathf.Abs(b.localScale.x)));
+        Host.Advance(1f);
+        Assert.All(balloons, b => Assert.Equal(new[] { 5 }, b.GetChild(0).GetComponent<ParticleSystem>().emitted));
+        Host.Advance(2.5f);
+        Assert.False(balloons[1].GetComponent<Animator>().GetBool("Puff"));
+        Assert.True(balloons[0].GetComponent<Animator>().GetBool("Puff"));
+    }
+
+    [Fact]
     public void HookedFishAnimationEventsReachMiniGame1AndMoveTheBait()
     {
         MiniGame1 game = null;

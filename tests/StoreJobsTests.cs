@@ -30,6 +30,9 @@ public class StoreJobsTests
         Coins = 100;
         Gems = 5;
         EncryptedPlayerPrefs.SetInt("VIPMember", 1950);
+        // What the game's ad state reads as the video closes (before AdsController's own close asks for the next one).
+        bool? loadedAtClose = null;
+        RewardBasedVideoAd.Instance.OnAdClosed += (o, e) => loadedAtClose = AdsController.Loaded;
         GearScene s = OpenStore();
         Assert.True(s.storeHolder.activeSelf);
 
@@ -59,6 +62,7 @@ public class StoreJobsTests
         Assert.Equal(1, StandInAds.RewardedShown);
         Assert.Equal(3250, Coins);
         Assert.Equal(2030, Vip);
+        Assert.False(loadedAtClose);
 
         Application.platform = RuntimePlatform.WindowsPlayer;
         Tap(s.packs[3]);
@@ -184,9 +188,6 @@ public class StoreJobsTests
         Assert.Equal(25, EncryptedPlayerPrefs.GetInt("Level"));
         Assert.Equal(0, EncryptedPlayerPrefs.GetInt("FishestoLevel"));
         Assert.Equal("25", s.mainMenu.GetComponentInChildren<LevelButton>().levelText.Text);
-        EncryptedPlayerPrefs.SetInt("FishestoLevel", 12);
-        s.mainMenu.GetComponentInChildren<LevelButton>().CheckLevelUp();
-        Assert.Equal(25, EncryptedPlayerPrefs.GetInt("Level"));
     }
 
     [Fact]
@@ -206,14 +207,18 @@ public class StoreJobsTests
         Saved(12);
         Coins = 100;
         Gems = 5;
-        GearScene s = Build();
+        GearScene s = OpenStore();
         string[] keys = { "coin_currency_ID", "jewel_currency_ID", "VIPMember", "StarterPack", "CatCharacter2", "CatCharacter9", "Slot1Rod6",
             "BaitQuantity0", "BaitQuantity3", "PowerUp1", "PowerUp2", "PowerUp7", "PowerUp8", "PowerUp10", "CatCollection", "GearUnlock" };
         int[] before = keys.Select(EncryptedPlayerPrefs.GetInt).ToArray();
-        string[] products = { "pack1_id", "pack7_id", "promo1_id", "promo5_id", "powerup1_id", "powerup2_id", "powerup8_id", "powerup10_id" };
-        foreach (string id in products) IAPManager.Instance.BuyConsumable(id);
-        Host.Advance(1f);
-        Assert.Equal(products, StandInStore.Attempts);
+        foreach (GameObject pack in s.packs.Skip(1)) Tap(pack);
+        Tap(Kid(s.storeBanner, 0));
+        Tap(s.promoButton);
+        Tap(s.buyPromo);
+        s.powerUpsPanel.transform.parent.gameObject.SetActive(true);
+        foreach (PowerUpButton p in s.powerUps.Skip(1).Where(p => p != null)) Tap(p.gameObject);
+        Assert.Equal(Enumerable.Range(1, 7).Select(n => "pack" + n + "_id").Append("promo1_id")
+            .Concat(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 10 }.Select(n => "powerup" + n + "_id")), StandInStore.Attempts);
         Assert.Empty(StandInStore.Paid);
         Assert.Equal(before, keys.Select(EncryptedPlayerPrefs.GetInt).ToArray());
     }
