@@ -14,9 +14,10 @@ public class PowerUpButton : MonoBehaviour
     /// </summary>
     public GameObject ownedMark;
 
+    // The offer banner sets powerupNumber right after showing it, so the check waits a frame.
     void OnEnable()
     {
-        CheckPowerUp();
+        Invoke("CheckPowerUp", 0f);
     }
 
     void Start()

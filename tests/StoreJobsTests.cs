@@ -102,6 +102,7 @@ public class StoreJobsTests
         Assert.False(s.promoButton.GetComponent<PromoButton>().bannerEnter);
 
         s.powerUpsPanel.transform.parent.gameObject.SetActive(true);
+        Host.Frame();
         Assert.False(s.powerUps[2].ownedMark.activeSelf);
         StandInStore.PayNext("powerup2_id");
         Tap(s.powerUps[2].gameObject);
@@ -154,9 +155,12 @@ public class StoreJobsTests
         Assert.True(Shown(s.promoPanel));
         Tap(Kid(s.promoPanel, 0));
         foreach (int n in new[] { 1, 2, 3, 5, 6 }) EncryptedPlayerPrefs.SetInt("PowerUp" + n, 1);
+        s.powerUps[0].powerupNumber = 1; // the offer shown last time, of a power-up now owned
         Cast(s, 20);
         Assert.True(Shown(s.offerBanner));
         Assert.Equal(4, s.powerUps[0].powerupNumber);
+        Host.Frame();
+        Assert.False(s.powerUps[0].ownedMark.activeSelf);
         Assert.Equal("$2.99", Kid(s.offerBanner, 3).GetComponent<EasyFontTextMesh>().Text);
         Tap(Kid(s.offerBanner, 0));
         Cast(s, 30);
