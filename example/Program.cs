@@ -24,9 +24,12 @@ static class Program
         Host.Reset();
         PlayerPrefs.Folder = save;
         Host.Load(BuildMainMenu);
-        Host.Advance(5f);
         var before = Snapshot();
-        Report("start", before, null);
+        Report("start (splash)", before, null);
+        Host.Advance(5f);
+        var after = Snapshot();
+        Report("after the splash's four seconds", after, before);
+        before = after;
         foreach (string step in steps)
         {
             if (step.StartsWith("key:"))
@@ -40,7 +43,7 @@ static class Program
                 if (!Host.Tap(target)) Console.WriteLine(step + ": can't be tapped now");
             }
             Host.Advance(1f);
-            var after = Snapshot();
+            after = Snapshot();
             Report(step, after, before);
             before = after;
         }
@@ -62,9 +65,9 @@ static class Program
         return go;
     }
 
-    static GameObject Panel(string holder, bool active = false)
+    static GameObject Panel(string holder)
     {
-        return Obj(holder.Replace("Holder", "Banner"), Obj(holder, null, active), true, typeof(Animator));
+        return Obj(holder.Replace("Holder", "Banner"), Obj(holder, null, false), true, typeof(Animator));
     }
 
     /// <summary>The main menu's objects whose scripts are in the build.</summary>
@@ -105,7 +108,7 @@ static class Program
         prefs.keys = new List<string> { "coin_currency_ID", "jewel_currency_ID", "Tutorial", "FishNumbers", "Level" };
         Obj("IAPManager", null, true, typeof(AudioFromAnim), typeof(IAPManager));
 
-        GameObject settingsBanner = Panel("SettingsHolder", true);
+        GameObject settingsBanner = Panel("SettingsHolder");
         GameObject aboutBanner = Panel("AboutHolder");
         GameObject languageBanner = Panel("LanguageHolder");
         GameObject exitBanner = Panel("ExitHolder");
