@@ -175,6 +175,7 @@ static class Program
         if (Host.Quitted) s["quit"] = "yes";
         s["music"] = Camera.main.transform.GetChild(0).GetComponent<AudioSource>().isPlaying ? "playing" : "off";
         s["main menu"] = GameObject.Find("MainMenu") != null ? "shown" : "hidden";
+        s["store"] = IAPManager.m_StoreController != null ? "initialised" : "not initialised";
         return s;
     }
 
