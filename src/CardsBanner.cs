@@ -153,7 +153,7 @@ public class CardsBanner : MonoBehaviour
 
         if(countFish == 0)
         {
-            cardSelection[cardSelection.Count - 1][1] += cardSelection[3][1];
+            cardSelection[Math.Min(5, cardSelection.Count - 1)][1] += cardSelection[3][1];
             cardSelection.RemoveAt(3);
         }
 

@@ -134,6 +134,7 @@ public class CardsButton : MonoBehaviour
 
         FacebookEvents.LogEvent("CardAds", "cardAds", 1, 1);
 
+        AdsController.rewardBasedVideoAd.OnAdRewarded -= this.OnAdRewarded; //Unsubscribe the event
         StartCoroutine(ActivateAnimation1());
     }
 
@@ -201,8 +202,8 @@ public class CardsButton : MonoBehaviour
                 OnAdRewarded(null, null);
             else
             {
-                // Subscribes on each tap. OnDisable and OnDestroy remove the handler, so the
-                // subscription lasts only while the card is active.
+                // Subscribes on each tap. OnAdRewarded removes the handler once paid, so a later
+                // ad for another card does not pay this one again.
                 AdsController.rewardBasedVideoAd.OnAdRewarded += this.OnAdRewarded; //Event to call the method of addvertisement
 
                 AdsController.ShowRewardedAd(); //Show rewarded video

@@ -125,6 +125,7 @@ public class DailyRewardsButton : MonoBehaviour
             value = 1;
             EncryptedPlayerPrefs.SetInt("DailyRewards", 0);
             EncryptedPlayerPrefs.SetString("FirstDayCicle", DateTime.Now.Date.ToString());
+            startDay = DateTime.Now.Date;
             this.gameObject.SetActive(true);
         }
         else

@@ -217,7 +217,7 @@ public class CoreJobsTests
             for (int i = 4; i < 7; i++) Label("Text" + i, dailyBanner);
             for (int d = 0; d < 10; d++)
             {
-                GameObject tile = Obj("Day" + d, days, true, typeof(BoxCollider2D));
+                GameObject tile = Obj("Day" + d, days, true, typeof(BoxCollider2D), typeof(DayButton));
                 tile.GetComponent<BoxCollider2D>().enabled = false;
                 for (int c = 0; c < 9; c++) Sprite("Part" + c, tile);
             }
@@ -244,6 +244,12 @@ public class CoreJobsTests
                 b.fadeConfirmDailyRewards = Anim("Fade");
                 return b;
             }).ToArray();
+            foreach (DayButton tile in days.GetComponentsInChildren<DayButton>())
+            {
+                tile.confirmDailyRewards = panel;
+                tile.dailyRewardsBanner = dailyBanner;
+                tile.fadeConfirmDailyRewards = rewards[0].fadeConfirmDailyRewards;
+            }
         });
     }
 
@@ -263,6 +269,9 @@ public class CoreJobsTests
         Assert.True(daily.gameObject.activeSelf);
         Assert.Equal(0, EPP.GetInt("DailyRewards"));
         Assert.Equal(DateTime.Now.Date.ToString(), EPP.GetString("FirstDayCicle"));
+        Assert.True(Host.Tap(daily.gameObject));
+        Host.Advance(0.5f);
+        Assert.True(days.transform.GetChild(0).GetComponent<BoxCollider2D>().enabled); // the new cycle's first day, this launch
     }
 
     [Fact]
@@ -274,7 +283,9 @@ public class CoreJobsTests
         Assert.True(dailyBanner.activeInHierarchy);
         Assert.Equal(new[] { false, false, false, true, false }, days.GetComponentsInChildren<BoxCollider2D>().Take(5).Select(c => c.enabled));
 
-        confirm.SetActive(true); // today's tile opens the confirm panel
+        Assert.True(Host.Tap(days.transform.GetChild(3).gameObject));
+        Assert.True(confirm.activeSelf);
+        Assert.False(dailyBanner.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled);
         Assert.True(Host.Tap(rewards[0].gameObject));
         Host.Advance(0.5f);
         Assert.Equal(100, EPP.GetInt("coin_currency_ID"));
@@ -406,6 +417,9 @@ public class CoreJobsTests
         Host.Advance(3f);
         Assert.Equal("One more ad, one more card!", revealText.Text);
         Assert.Equal(new[] { true, false, true }, deck.Select(c => c.GetComponent<BoxCollider2D>().enabled));
+        Assert.True(Host.Tap(deck[0].gameObject)); // the second card's ad pays that card alone
+        Assert.Equal(prizeKeys.Select((key, p) => (won[0] == p ? prizeAmounts[p] : 0) + (won[1] == p ? prizeAmounts[p] : 0)), prizeKeys.Select(EPP.GetInt));
+        Host.Advance(3f);
 
         Assert.True(Host.Tap(cancelCards));
         Host.Advance(1.5f);
@@ -423,6 +437,21 @@ public class CoreJobsTests
         Assert.True(Host.Tap(cards.gameObject));
         Host.Advance(0.5f);
         Assert.All(deck, c => Assert.Contains(c.priceValue, new[] { 0, 1, 5 }));
+    }
+
+    [Fact]
+    public void Cards_WithEveryFishCaughtAndATreasureMissing_GiveTheCaughtFishWeightToEntryFive()
+    {
+        EPP.SetString("FishNumbers", "1233");
+        EPP.SetString("Treasures", "01");
+        CardsScene();
+        for (int seed = 0; ; seed++) // a first spin of 84..86: entry 5 (prize 4) spans 70..86 once it holds the weight
+        {
+            UnityEngine.Random.InitState(seed);
+            if (UnityEngine.Random.Range(1, 101) is >= 84 and <= 86) { UnityEngine.Random.InitState(seed); break; }
+        }
+        Assert.True(Host.Tap(cards.gameObject));
+        Assert.Equal(4, deck[0].priceValue);
     }
 
     // ------------------------------------------------------------------ job 8: the free chest
