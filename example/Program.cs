@@ -87,6 +87,11 @@ static class Program
         for (int t = 0; t < 4; t++) logic.treasures.Add(new TreasureData());
         logic.balloons = new[] { Obj("Balloon0", logicObject), Obj("Balloon1", logicObject) };
 
+        var prefs = Obj("ModifyPlayerPrefs").AddComponent<ModifyPlayerPrefs>();
+        prefs.gameLogic = logic;
+        prefs.runnerGame = Obj("Runner", null, false);
+        prefs.keys = new List<string> { "coin_currency_ID", "jewel_currency_ID", "Tutorial", "FishNumbers", "Level" };
+
         GameObject mainMenu = Obj("MainMenu", null, false);
         GameObject splash = Obj("Splash");
         GameObject fishes = Obj("Fishes", Obj("Holder", splash));
@@ -102,10 +107,6 @@ static class Program
         build.backGround = Obj("Background", null, false);
         build.mainMenu = mainMenu;
 
-        var prefs = Obj("ModifyPlayerPrefs").AddComponent<ModifyPlayerPrefs>();
-        prefs.gameLogic = logic;
-        prefs.runnerGame = Obj("Runner", null, false);
-        prefs.keys = new List<string> { "coin_currency_ID", "jewel_currency_ID", "Tutorial", "FishNumbers", "Level" };
         Obj("IAPManager", null, true, typeof(AudioFromAnim), typeof(IAPManager));
 
         GameObject settingsBanner = Panel("SettingsHolder");

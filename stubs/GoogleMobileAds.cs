@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): a rewarded video and an interstitial.
 // A requested ad loads at once (OnAdLoaded). A shown rewarded video plays to the end: OnAdRewarded with
-// the Reward, then OnAdClosed; StandInAds.CloseNextWithoutReward makes the next one close unrewarded.
+// the Reward, then OnAdClosed.
 // A shown interstitial opens and closes. Showing an ad that is not loaded does nothing. The rewarded video
 // is one object for the app's run, as the SDK's: Host.Reset, a new start, makes a new one.
 using System;
@@ -48,7 +48,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            StandInAds.RewardedRequests++;
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
@@ -60,10 +59,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             StandInAds.RewardedShown++;
-            bool rewarded = !StandInAds.noRewardNext;
-            StandInAds.noRewardNext = false;
-            if (rewarded)
-                OnAdRewarded?.Invoke(this, new Reward { Type = StandInAds.RewardType, Amount = StandInAds.RewardAmount });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
@@ -100,13 +96,7 @@ namespace GoogleMobileAds.Api
     /// <summary>Host side of the ads stand-in (tests only). Cleared by Host.Reset.</summary>
     public static class StandInAds
     {
-        internal static bool noRewardNext;
-
-        /// <summary>The Reward the rewarded video pays (the ad unit's setting).</summary>
-        public static string RewardType = "";
-        public static double RewardAmount;
         public static string AppId;
-        public static int RewardedRequests;
         public static int RewardedShown;
         public static int InterstitialsShown;
 
@@ -114,17 +104,10 @@ namespace GoogleMobileAds.Api
         {
             UnityEngine.Host.OnReset += () =>
             {
-                noRewardNext = false;
-                RewardType = "";
-                RewardAmount = 0;
                 AppId = null;
-                RewardedRequests = 0;
                 RewardedShown = 0;
                 InterstitialsShown = 0;
             };
         }
-
-        /// <summary>The next rewarded video shown closes without OnAdRewarded.</summary>
-        public static void CloseNextWithoutReward() { noRewardNext = true; }
     }
 }

@@ -199,10 +199,17 @@ namespace UnityEngine
             triggers.Clear();
         }
 
-        /// <summary>The state last played, and how far it has run since (in whole plays of StateLength).</summary>
+        /// <summary>A disabled Animator does not advance: it keeps the time reached and runs on from it when enabled.</summary>
+        internal override void EnabledChanged(bool value)
+        {
+            if (!value) playedFrom += (float)((Now - playedAt) * speed / StateLength);
+            playedAt = Now;
+        }
+
+        /// <summary>The state last played, and how far it has run since while enabled (in whole plays of StateLength).</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            return new AnimatorStateInfo(LastPlayed, playedFrom + (float)((Now - playedAt) * speed / StateLength));
+            return new AnimatorStateInfo(LastPlayed, playedFrom + (enabled ? (float)((Now - playedAt) * speed / StateLength) : 0f));
         }
     }
 
@@ -238,12 +245,14 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public int particleCount { get; private set; }
+        readonly List<double> emittedAt = new List<double>();
+        /// <summary>The particles emitted in the last 5 seconds (Unity's default start lifetime).</summary>
+        public int particleCount { get { return emittedAt.Count(t => Host.time < t + 5); } }
         /// <summary>Every Emit call's count, in order (host side).</summary>
         public readonly List<int> emitted = new List<int>();
 
-        public void Emit(int count) { particleCount += count; emitted.Add(count); }
-        public void Clear() { particleCount = 0; }
+        public void Emit(int count) { emittedAt.AddRange(Enumerable.Repeat(Host.time, count)); emitted.Add(count); }
+        public void Clear() { emittedAt.Clear(); }
 
         readonly EmissionModule emissionModule = new EmissionModule();
         readonly ShapeModule shapeModule = new ShapeModule();

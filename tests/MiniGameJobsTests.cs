@@ -157,10 +157,9 @@ public class MiniGameJobsTests
     string Score { get { return logic.scoreNumberText.GetComponent<EasyFontTextMesh>().Text; } }
     Collider2D FishCollider { get { return fish.GetComponent<CircleCollider2D>(); } }
 
-    /// <summary>Moves the mountains to the given loop count, as the clip plays on (the test sets the pace).</summary>
+    /// <summary>Moves the mountains to the given loop count, from where the clip plays on.</summary>
     void Mountains(float loops)
     {
-        strip.GetComponent<Animator>().StateLength = float.MaxValue;
         strip.GetComponent<Animator>().Play("MoveMountains", 0, loops);
         Host.Frame(3);
     }
@@ -193,7 +192,7 @@ public class MiniGameJobsTests
         Assert.Equal(LocalizationText.GetText("Go"), logic.readyGoText.GetComponent<EasyFontTextMesh>().Text);
         Assert.True(logic.homeButton.GetComponent<CircleCollider2D>().enabled);
         Mountains(3f);
-        Assert.Equal("99", Score);
+        Assert.Equal("101", Score);
 
         Assert.True(StandInTouch.Touch(null, new Vector3(0, 2, 0)));
         Host.Advance(3f);
@@ -245,7 +244,7 @@ public class MiniGameJobsTests
 
         Mountains(12.2f);
         Assert.Equal(3, MountainMoveRunner.level);
-        Assert.Equal("403", Score);
+        Assert.Equal("405", Score);
         Host.Trigger(medals[2], FishCollider);
         Assert.Equal(2, EncryptedPlayerPrefs.GetInt("Medals"));
         Mountains(18.3f);
@@ -281,11 +280,11 @@ public class MiniGameJobsTests
         Assert.True(end.activeSelf);
         Assert.False(cont.activeSelf);
         Assert.False(FishCollider.enabled);
-        Assert.Equal("99", end.transform.GetChild(5).GetComponent<EasyFontTextMesh>().Text);
+        Assert.Equal("101", end.transform.GetChild(5).GetComponent<EasyFontTextMesh>().Text);
         Assert.Equal(10, EncryptedPlayerPrefs.GetInt("coin_currency_ID"));
-        Assert.Equal(99, EncryptedPlayerPrefs.GetInt("MaxScore3"));
+        Assert.Equal(100, EncryptedPlayerPrefs.GetInt("MaxScore3"));
         Assert.True(end.transform.GetChild(3).GetComponent<Animator>().GetBool("Fade"));
-        Assert.Equal(51, EncryptedPlayerPrefs.GetInt("Steps"));
+        Assert.Equal(50, EncryptedPlayerPrefs.GetInt("Steps"));
     }
 
     [Fact]
@@ -354,8 +353,8 @@ public class MiniGameJobsTests
     {
         LoadRun();
         Host.Advance(2.5f);
-        Mountains(6.6f);
-        Assert.Equal(13, MountainMoveRunner.phase);
+        Mountains(11.6f);
+        Assert.Equal(23, MountainMoveRunner.phase);
         CrashAndContinue();
 
         Assert.Equal(2, AquariumGameLogic3.attempts);
@@ -368,7 +367,7 @@ public class MiniGameJobsTests
         Assert.True(strip.GetComponent<Animator>().enabled);
         Assert.True(FishCollider.enabled);
         Assert.True(fish.activeSelf);
-        Assert.Equal("198", Score);
+        Assert.Equal("205", Score);
         Assert.True(StandInTouch.Touch(null, new Vector3(0, 0, 0)));
         Host.Advance(1f);
         Assert.True(fish.transform.localPosition.x > -6f);
