@@ -97,8 +97,10 @@ public static class EncryptedPlayerPrefs
     private static string Encrypt(string value)
     {
         Init();
-        byte[] iv = RandomNumberGenerator.GetBytes(16);
-        byte[] cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(value ?? string.Empty), iv);
+        byte[] iv = new byte[16];
+        RandomNumberGenerator.Create().GetBytes(iv);
+        byte[] plain = Encoding.UTF8.GetBytes(value ?? string.Empty);
+        byte[] cipher = aes.CreateEncryptor(aes.Key, iv).TransformFinalBlock(plain, 0, plain.Length);
         byte[] stored = new byte[iv.Length + cipher.Length];
         Buffer.BlockCopy(iv, 0, stored, 0, iv.Length);
         Buffer.BlockCopy(cipher, 0, stored, iv.Length, cipher.Length);
@@ -109,7 +111,9 @@ public static class EncryptedPlayerPrefs
     {
         Init();
         byte[] data = Convert.FromBase64String(stored);
-        byte[] plain = aes.DecryptCbc(new ReadOnlySpan<byte>(data, 16, data.Length - 16), new ReadOnlySpan<byte>(data, 0, 16));
+        byte[] iv = new byte[16];
+        Buffer.BlockCopy(data, 0, iv, 0, iv.Length);
+        byte[] plain = aes.CreateDecryptor(aes.Key, iv).TransformFinalBlock(data, iv.Length, data.Length - iv.Length);
         return Encoding.UTF8.GetString(plain);
     }
 }

@@ -14,8 +14,8 @@ public class FishButton : MonoBehaviour {
         totalFishes = EncryptedPlayerPrefs.GetString("FishNumbers");
         fishCapture = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
         if (name.Contains("Leg1")) {
-            // Leg1 tiles map onto the last 11 characters by sibling order. With a 199-character
-            // string, sibling 0 becomes fish 188.
+            // Leg1 tiles map onto the last 11 characters by sibling order. With a 206-character
+            // string, sibling 0 becomes fish 195.
             fishNumber = totalFishes.Length - totalLegendaries + transform.GetSiblingIndex();
         } else if (name.Contains("Leg2")) {
             // Leg2 tiles map onto the last 4 characters, so sibling 0 becomes fish Length - 4.

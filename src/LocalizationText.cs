@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine;
 
 /// <summary>
@@ -38,24 +37,23 @@ public static class LocalizationText
     private static void LoadTexts()
     {
         TextAsset file = Resources.Load<TextAsset>("Localization");
-        using (JsonDocument document = JsonDocument.Parse(file.text))
+        JSONObject document = new JSONObject(file.text, -2, false, false);
+        languages = new List<string>();
+        foreach (JSONObject code in document["languages"].list)
         {
-            languages = new List<string>();
-            foreach (JsonElement code in document.RootElement.GetProperty("languages").EnumerateArray())
+            languages.Add(code.str);
+        }
+        texts = new Dictionary<string, string[]>();
+        JSONObject entries = document["texts"];
+        for (int e = 0; e < entries.Count; e++)
+        {
+            string[] translations = new string[languages.Count];
+            int i = 0;
+            foreach (JSONObject text in entries.list[e].list)
             {
-                languages.Add(code.GetString());
+                translations[i++] = text.str;
             }
-            texts = new Dictionary<string, string[]>();
-            foreach (JsonProperty entry in document.RootElement.GetProperty("texts").EnumerateObject())
-            {
-                string[] translations = new string[languages.Count];
-                int i = 0;
-                foreach (JsonElement text in entry.Value.EnumerateArray())
-                {
-                    translations[i++] = text.GetString();
-                }
-                texts[entry.Name] = translations;
-            }
+            texts[entries.keys[e]] = translations;
         }
     }
 }

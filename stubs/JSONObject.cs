@@ -7,7 +7,7 @@ using System.Text.Json;
 public class JSONObject
 {
     public List<JSONObject> list;
-    List<string> keys;
+    public List<string> keys;
     public float n;
     public string str;
 

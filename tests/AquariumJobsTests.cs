@@ -402,6 +402,9 @@ public class AquariumJobsTests
         Assert.Equal(20, Tile(5).GetComponent<FishButton>().fishNumber);
         Assert.Equal(1f, dots.transform.GetChild(1).GetComponent<SpriteRenderer>().color.a);
         Assert.True(Shown(leftColl));
+        foreach (string key in new[] { "FishName", "FishDescription" })
+            for (int i = 0; i < 195; i++)
+                Assert.NotEqual(key + i, LocalizationText.GetText(key + i));
     }
 
     [Fact]
