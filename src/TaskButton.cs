@@ -1,10 +1,56 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Main menu task button. Its tag (child 0) shows the current task with the steps left.
+/// Main menu task button. Its tag (child 0) shows the current task with the steps left; its tap
+/// opens the task panel, which CancelTask closes.
 /// </summary>
 public class TaskButton : MonoBehaviour
 {
+    private Vector3 originalSize;
+    /// <summary>
+    /// Close button of the task panel: its parent is the panel, the panel's parent the task holder.
+    /// </summary>
+    public CancelTask cancelTask;
+
+    void Start()
+    {
+        originalSize = transform.localScale;
+        SetTag();
+    }
+
+    /// <summary>
+    /// The inverse of CancelTask.DeactivateBanner; the panel's colliders come on after the 0.3 s
+    /// grow.
+    /// </summary>
+    IEnumerator ActivateTask()
+    {
+        foreach (Collider2D collider in cancelTask.mainMenu.GetComponentsInChildren<Collider2D>())
+            collider.enabled = false;
+        cancelTask.transform.parent.parent.gameObject.SetActive(true);
+        cancelTask.fadeTask.SetBool("Fade", true);
+        GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1f);
+        cancelTask.transform.parent.GetComponent<Animator>().SetBool("Grow", true);
+        cancelTask.plusSprite.enabled = false;
+        cancelTask.coinsImage.enabled = true;
+
+        yield return new WaitForSeconds(0.3f);
+
+        cancelTask.GetComponent<CircleCollider2D>().enabled = true;
+        cancelTask.transform.parent.GetChild(1).GetComponent<BoxCollider2D>().enabled = true;
+    }
+
+    void OnMouseDown()
+    {
+        transform.localScale *= 0.8f;
+    }
+
+    void OnMouseUp()
+    {
+        transform.localScale = originalSize;
+        StartCoroutine(ActivateTask());
+    }
+
     /// <summary>
     /// Rewrites the tag in the language saved in PlayerPrefs, the same text LanguageButtons writes
     /// on the language panel: "#" is replaced by the remaining steps, and no steps left reads

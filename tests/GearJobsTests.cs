@@ -27,7 +27,12 @@ public class GearJobsTests
         Saved(12);
         Coins = 1600;
         EncryptedPlayerPrefs.SetInt("VIPMember", 2000);
-        GearScene s = Build();
+        GearScene s = Build(false);
+        Tap(s.gearOption);
+        Assert.Same(s.puppetParent.transform, s.puppets[0].transform.parent);
+        Assert.Equal(4, Order(s.body));
+        Assert.True(s.body.GetComponent<Animator>().GetBool("Equipped"));
+        Assert.False(s.storeButton.GetComponent<BoxCollider2D>().enabled);
         RodButton rod2 = s.rods[1], rod3 = s.rods[2], rod4 = s.rods[3];
         Assert.True(rod4.locked);
         Assert.True(s.rods[5].bought && !s.rods[5].locked);
@@ -59,6 +64,11 @@ public class GearJobsTests
         Assert.True(rod3.selected);
         Assert.False(s.rods[0].selected);
         Assert.Equal(rod3.rodSprites[2], Kid(s.body, 0, 0).GetComponent<SpriteRenderer>().sprite);
+
+        Tap(s.closeGear);
+        Assert.Same(s.cats.transform.GetChild(0), s.puppets[0].transform.parent);
+        Assert.Equal(0, Order(s.body));
+        Assert.True(s.storeButton.GetComponent<BoxCollider2D>().enabled);
     }
 
     [Fact]
@@ -164,7 +174,8 @@ public class GearJobsTests
         EncryptedPlayerPrefs.SetInt("ExtraSlot", 1);
         EncryptedPlayerPrefs.SetInt("StarterPack", 1);
         Gems = 30;
-        GearScene s = Build();
+        GearScene s = Build(false);
+        Tap(s.gearOption);
         CatCharacterButton cat10 = s.cells[0], cat2 = s.cells[2];
         Assert.Equal(10, cat10.catType);
         Assert.True(cat10.locked);
@@ -190,6 +201,9 @@ public class GearJobsTests
         Assert.True(slot2Cell.inUse);
         Tap(slot2Cell.gameObject);
         Assert.Equal(3, EncryptedPlayerPrefs.GetInt("CatSelected2"));
+
+        Tap(s.closeGear);
+        Assert.Same(s.cats.transform.GetChild(0), s.puppets[0].transform.parent);
     }
 
     [Fact]
@@ -422,10 +436,10 @@ public class GearJobsTests
 
 /// <summary>
 /// The main scene's part that the gear, cat, store and status scripts look up: the main menu with
-/// its three cat slots, the gear panel of slot 1 (rods, lines, baits, cat cells, puppet, ready and
-/// close buttons, the description banner with its confirm and pay buttons), the need-coins/gems
-/// prompt, the store with its packs, the promos, the power-ups, the post-cast banners, the status
-/// rows, the particles and IAPManager. The scripts read saved values as they wake, so a test sets
+/// its three cat slots and the gear button of slot 1, the gear panel, closed (rods, lines, baits,
+/// cat cells, puppet, ready and close buttons, the description banner with its confirm and pay
+/// buttons), the need-coins/gems prompt, the store with its packs, the promos, the power-ups, the
+/// post-cast banners, the status rows, the particles and IAPManager. The scripts read saved values as they wake, so a test sets
 /// them before Build. Scene references are wired by field name, as the scene's inspector does.
 /// </summary>
 class GearScene
@@ -502,10 +516,12 @@ class GearScene
         return cat;
     }
 
-    public static GearScene Build()
+    /// <summary>The scene with the gear panel closed, or opened for slot 1 by its gear button.</summary>
+    public static GearScene Build(bool open = true)
     {
         var s = new GearScene();
         Host.Load(s.Make);
+        if (open) Tap(s.gearOption);
         return s;
     }
 
@@ -526,8 +542,8 @@ class GearScene
         GameObject level = Obj("LevelButton", mainMenu, true, typeof(LevelButton));
         level.GetComponent<LevelButton>().quantities = Enumerable.Range(0, 99).Select(i => 5 + i).ToArray();
 
-        // Gear panel of slot 1: 0 equipment strips, 1 description holder.
-        gearHolder = Obj("GearHolder");
+        // Gear panel, opened by the gear button: 0 equipment strips, 1 description holder.
+        gearHolder = Obj("GearHolder", null, false);
         gearPanel = Obj("GearPanel", gearHolder, true, typeof(Animator));
         GameObject equipment = Obj("Equipment", gearPanel), descHolder = Obj("DescHolder", gearPanel);
         GameObject rodsP = Obj("Rods", equipment), linesP = Obj("Lines", equipment), baitsP = Obj("Baits", equipment), cellsP = Obj("Cells", equipment);
@@ -539,10 +555,10 @@ class GearScene
         foreach (GameObject tab in tabs) tab.AddComponent<BoxCollider2D>();
         closeGear = Button("CloseGear", gearPanel, typeof(CancelGear), true);
         ready = Obj("Ready", gearPanel, true, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(ReadyButton));
-        gearOption = Obj("GearOption", gearPanel, true, typeof(SpriteRenderer), typeof(Animator), typeof(GearOption));
+        gearOption = Gear<GearOption>("GearOption", mainMenu, 0).gameObject;
         GameObject baitsBanner = Obj("BaitsBanner", gearPanel, true, typeof(Animator));
         puppetParent = Obj("PuppetParent", gearPanel);
-        puppets[0] = Puppet(1, puppetParent);
+        puppets[0] = Puppet(1, cats.transform.GetChild(0).gameObject);
         puppets[1] = Puppet(2, cats.transform.GetChild(1).gameObject);
         puppets[2] = Puppet(3, cats.transform.GetChild(2).gameObject);
         body = Kid(puppets[0].gameObject, 0);
@@ -665,7 +681,7 @@ class GearScene
             cells[i].gearCat = 1; cells[i].slotCat = i + 1;
             cells[i].unlockables = new[] { 1, 10, 20, 30, 40, 50, 60, 70, 99, 80 }; cells[i].priceCharacters = new[] { 0, 20, 40, 60, 80, 100, 120, 140, 500, 160 };
         }
-        closeGear.GetComponent<CancelGear>().SlotCat = 1;
+        gearOption.GetComponent<GearOption>().gearCat = 1;
         cancelDesc.GetComponent<CancelDescription>().catComponents = cellsP;
         foreach (CatsButton e in entries.Select(e => e.GetComponent<CatsButton>())) e.catPuppet = puppets[Array.IndexOf(entries, e.gameObject)].gameObject;
     }

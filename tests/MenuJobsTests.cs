@@ -196,9 +196,11 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void SpotAndTaskPanelsClose()
+    public void SpotPanelClosesAndTheTaskPanelOpensFromItsButton()
     {
-        GameObject spotHolder = null, closeSpot = null, taskHolder = null, closeTask = null;
+        EncryptedPlayerPrefs.SetInt("ActualTask", 3);
+        EncryptedPlayerPrefs.SetInt("Steps", 2);
+        GameObject spotHolder = null, closeSpot = null, taskHolder = null, closeTask = null, taskButton = null;
         Animator coins = null;
         Host.Load(() =>
         {
@@ -206,19 +208,27 @@ public class MenuJobsTests
             closeSpot = Button("Close", Obj("Spot", spotHolder, true, typeof(Animator)), typeof(CancelSpot), true);
             closeSpot.GetComponent<CancelSpot>().mainMenu = mainMenu;
             closeSpot.GetComponent<CancelSpot>().fadeSpot = closeSpot.transform.parent.GetComponent<Animator>();
-            taskHolder = Obj("TaskHolder");
+            taskHolder = Obj("TaskHolder", null, false);
             GameObject task = Obj("Task", taskHolder, true, typeof(Animator));
             closeTask = Button("Close", task, typeof(CancelTask), true);
             Obj("Go", task, true, typeof(BoxCollider2D));
+            foreach (Collider2D c in task.GetComponentsInChildren<Collider2D>(true)) c.enabled = false;
             coins = Obj("Coins", null, true, typeof(Animator)).GetComponent<Animator>();
             var cancel = closeTask.GetComponent<CancelTask>();
             cancel.mainMenu = mainMenu;
             cancel.coinsImage = coins;
             cancel.fadeTask = coins;
             cancel.plusSprite = Obj("Plus", null, true, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            cancel.plusSprite.enabled = false;
+            taskButton = Button("TaskButton", mainMenu, typeof(TaskButton));
+            Obj("Tag", taskButton, true, typeof(EasyFontTextMesh));
+            taskButton.GetComponent<TaskButton>().cancelTask = cancel;
         });
-        settingsButton.GetComponent<Collider2D>().enabled = false;
+        Assert.Equal(LocalizationText.GetText("Mission2").Replace("#", "2"), taskButton.GetComponentInChildren<EasyFontTextMesh>().Text);
+        Assert.True(Host.Tap(taskButton));
+        Host.Advance(0.5f);
+        Assert.True(taskHolder.activeSelf && coins.enabled && closeTask.GetComponent<Collider2D>().enabled && closeTask.transform.parent.GetChild(1).GetComponent<Collider2D>().enabled);
+        Assert.False(closeTask.GetComponent<CancelTask>().plusSprite.enabled);
+        Assert.False(settingsButton.GetComponent<Collider2D>().enabled);
 
         Host.KeyUp(KeyCode.Escape);
         Host.Advance(0.5f);

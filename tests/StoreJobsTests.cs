@@ -17,8 +17,7 @@ public class StoreJobsTests
 
     static GearScene OpenStore()
     {
-        GearScene s = Build();
-        s.gearHolder.SetActive(false);
+        GearScene s = Build(false);
         Tap(s.storeButton);
         return s;
     }
@@ -89,7 +88,7 @@ public class StoreJobsTests
     public void StarterPromoAndPowerUpGrantsShowWhatIsOwned()
     {
         Saved(12);
-        GearScene s = Build();
+        GearScene s = Build(false);
         Tap(s.promoButton);
         Assert.True(s.promoButton.GetComponent<PromoButton>().bannerEnter);
         StandInStore.PayNext("promo1_id");
@@ -112,13 +111,11 @@ public class StoreJobsTests
         Assert.False(s.powerUpsPanel.transform.parent.gameObject.activeSelf);
     }
 
-    /// <summary>Opens the gear panel of slot 1 again: the puppet back in the panel, its buttons live.</summary>
+    /// <summary>The last banner gone (its menu given back), opens the gear panel of slot 1 and casts.</summary>
     static void Cast(GearScene s, int launches)
     {
-        s.puppets[0].transform.SetParent(s.puppetParent.transform, false);
-        s.gearHolder.SetActive(true);
-        s.gearPanel.SetActive(true);
-        foreach (Collider2D c in s.gearPanel.GetComponentsInChildren<Collider2D>()) c.enabled = true;
+        foreach (Collider2D c in s.mainMenu.GetComponentsInChildren<Collider2D>()) c.enabled = true;
+        Tap(s.gearOption);
         EncryptedPlayerPrefs.SetInt("RodLaunches", launches);
         Tap(s.ready);
         Assert.False(s.gearHolder.activeSelf);
@@ -132,7 +129,7 @@ public class StoreJobsTests
         Saved(12);
         Gems = 0;
         StandInStore.SetPrice("powerup4_id", "$2.99");
-        GearScene s = Build();
+        GearScene s = Build(false);
         Cast(s, 3);
         Assert.True(Shown(s.foodFish));
         s.foodFish.transform.parent.gameObject.SetActive(false);
