@@ -264,6 +264,9 @@ public class MiniGameJobsTests
         StandInTouch.Touch(null, new Vector3(3, 3, 0));
         Host.Advance(0.5f);
         Assert.Equal(at, fish.transform.localPosition);
+        Assert.True(medals[3].transform.parent.gameObject.activeSelf);
+        Host.Advance(5f);
+        Assert.False(medals[3].transform.parent.gameObject.activeSelf);
     }
 
     [Fact]
