@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Claim button of one achievement row in the status panel. AchievementVerifier enables its
 /// collider when the row reaches its threshold and sets priceAchievement to the row's reward; the
-/// tap pays it in jewels and advances the row to its next tier.
+/// tap pays it (coins for rows 4 to 8, jewels for the others) and advances the row to its next tier.
 /// </summary>
 public class AchievementButton : MonoBehaviour
 {
@@ -34,9 +34,16 @@ public class AchievementButton : MonoBehaviour
 
         CoinParticle.particlePosition = transform.position;
         CoinParticle.direct = false;
-        CoinParticle.CallNonStaticEmission(10, 0);
-
-        EncryptedPlayerPrefs.SetInt("jewel_currency_ID", EncryptedPlayerPrefs.GetInt("jewel_currency_ID") + priceAchievement);
+        if (row >= 4 && row <= 8)
+        {
+            CoinParticle.CallNonStaticEmission(10, 1);
+            EncryptedPlayerPrefs.SetInt("coin_currency_ID", EncryptedPlayerPrefs.GetInt("coin_currency_ID") + priceAchievement);
+        }
+        else
+        {
+            CoinParticle.CallNonStaticEmission(10, 0);
+            EncryptedPlayerPrefs.SetInt("jewel_currency_ID", EncryptedPlayerPrefs.GetInt("jewel_currency_ID") + priceAchievement);
+        }
         EncryptedPlayerPrefs.SetInt("MasteryAchievement" + row, EncryptedPlayerPrefs.GetInt("MasteryAchievement" + row) + 1);
 
         AchievementVerifier.Instance.AchievementProgressLogic();

@@ -29,6 +29,27 @@ public class ClimateLogic : MonoBehaviour
     public WeatherButton weatherButton;
 
     /// <summary>
+    /// Shows the stored climate; a first start takes the clear one of the time of day, as
+    /// GameLogic.StartClimate does. A running event gets its clock back.
+    /// </summary>
+    void Start()
+    {
+        if (!EncryptedPlayerPrefs.HasKey("ActualClimate"))
+        {
+            int timeNow = int.Parse(DateTime.Now.ToString("HHmm"));
+            EncryptedPlayerPrefs.SetInt("ActualClimate", timeNow >= 0600 && timeNow <= 1759 ? 1 : 2);
+        }
+        ChangeComponents();
+
+        if (EncryptedPlayerPrefs.GetInt("ActualClimate") >= 8 && DateTime.Now < DateTime.Parse(EncryptedPlayerPrefs.GetString("EventEnd")))
+        {
+            weatherButton.transform.GetChild(0).gameObject.SetActive(true);
+            countDownEvent = EventCountDown();
+            StartCoroutine(countDownEvent);
+        }
+    }
+
+    /// <summary>
     /// Child n - 1 holds the scenery of climate n; only the current climate's child stays active.
     /// </summary>
     public void ChangeComponents()

@@ -10,9 +10,13 @@ public class GoogleConnect : MonoBehaviour
 
 	private void Awake()
 	{
-		// Subscribes once per component lifetime; the handler is never removed here, so it keeps
-		// firing while the object lives.
+		// Subscribes once per component lifetime; OnDestroy leaves the event.
 		Future<GoogleSignInUser>.OnGoogleSignIn += OnGoogleSignIn;
+	}
+
+	private void OnDestroy()
+	{
+		Future<GoogleSignInUser>.OnGoogleSignIn -= OnGoogleSignIn;
 	}
 
 	private void OnEnable()
@@ -99,6 +103,13 @@ public class GoogleConnect : MonoBehaviour
 		else
 		{
 			FirebaseAuth auth = ModifyPlayerPrefs.auth;
+			// The configuration must be set before SignIn; the ID token builds the credential below.
+			GoogleSignIn.Configuration = new GoogleSignInConfiguration
+			{
+				RequestIdToken = true,
+				WebClientId = "YOUR_WEB_CLIENT_ID.apps.googleusercontent.com",
+				AdditionalScopes = null
+			};
 			Task<GoogleSignInUser> signIn = GoogleSignIn.DefaultInstance.SignIn();
 			TaskCompletionSource<FirebaseUser> signInCompleted = new TaskCompletionSource<FirebaseUser>();
 			// The continuation is not bound to the main thread, so the Unity calls inside it run

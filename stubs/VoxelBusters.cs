@@ -62,6 +62,7 @@ namespace VoxelBusters.NativePlugins
 
         public void Initialise()
         {
+            if (initialised) return;
             initialised = true;
             KeyValueStoreDidInitialiseEvent?.Invoke(true);
         }

@@ -105,24 +105,28 @@ public class ClimateCloudJobsTests
     }
 
     [Fact]
-    public void GoogleConnect_TogglesSignInOffAndOn()
+    public void GoogleConnect_AfterAStartWithoutSignIn_TogglesSignInOnAndOff()
     {
+        EncryptedPlayerPrefs.SetInt("GoogleSignIn", 0);
         BuildStart(google: true);
-        WaitFor(() => EncryptedPlayerPrefs.GetInt("GoogleSignIn") == 1);
-        Assert.Same(on, connect.GetComponent<SpriteRenderer>().sharedMaterial);
+        Assert.Same(off, connect.GetComponent<SpriteRenderer>().sharedMaterial);
         int initialised = 0;
         CloudServices.KeyValueStoreDidInitialiseEvent += _ => initialised++;
+
+        Assert.True(Host.Tap(connect));
+        Assert.NotNull(StandInGoogleSignIn.SignedInUser);
+        Assert.Same(on, connect.GetComponent<SpriteRenderer>().sharedMaterial);
+        WaitFor(() => EncryptedPlayerPrefs.GetInt("GoogleSignIn") == 1);
 
         Assert.True(Host.Tap(connect));
         Assert.Same(off, connect.GetComponent<SpriteRenderer>().sharedMaterial);
         Assert.Equal(0, EncryptedPlayerPrefs.GetInt("GoogleSignIn"));
         Assert.Null(StandInGoogleSignIn.SignedInUser);
 
+        // Connecting again initialises the store again, which raises its event only the first time.
         Assert.True(Host.Tap(connect));
-        Assert.NotNull(StandInGoogleSignIn.SignedInUser);
-        Assert.Equal(1, initialised);
-        Assert.Same(on, connect.GetComponent<SpriteRenderer>().sharedMaterial);
         WaitFor(() => EncryptedPlayerPrefs.GetInt("GoogleSignIn") == 1);
+        Assert.Equal(1, initialised);
     }
 
     [Fact]
@@ -222,6 +226,23 @@ public class ClimateCloudJobsTests
         Assert.False(EncryptedPlayerPrefs.restoring);
         // The restore finished the tutorial, yet its writes saved nothing back (nothing is saved while restoring).
         Assert.Equal("120100000000", StandInNative.Cloud["FishNumbers"]);
+    }
+
+    [Fact]
+    public void RestorePromptAfterSignIn_Yes_ReloadsWithOnePromptAndSignsInAgain()
+    {
+        CloudBackup();
+        int signIns = 0;
+        EncryptedPlayerPrefs.OnValueChanged += key => { if (key == "GoogleSignIn") Interlocked.Increment(ref signIns); };
+        Host.SceneLoader = i => BuildStart(google: true);
+        BuildStart(google: true);
+        WaitFor(() => signIns == 1);
+
+        Assert.Single(StandInNative.Dialogs);
+        StandInNative.Press(Text("EN", "Yes"));
+        WaitFor(() => signIns == 2);
+        Assert.Empty(StandInNative.Dialogs);
+        Assert.Equal(1234, EncryptedPlayerPrefs.GetInt("coin_currency_ID"));
     }
 
     [Fact]
@@ -433,6 +454,23 @@ public class ClimateCloudJobsTests
     bool OnlyClimateShown(int climate)
     {
         return Enumerable.Range(0, 11).All(i => climates.transform.GetChild(i).gameObject.activeSelf == (i == climate - 1));
+    }
+
+    [Fact]
+    public void Start_TakesTheClearClimateOfTheTimeOfDay_AndARestartShowsTheSavedEventWithItsClock()
+    {
+        Host.SceneLoader = i => BuildMenu();
+        BuildMenu();
+        Assert.Equal(Day() ? 1 : 2, EncryptedPlayerPrefs.GetInt("ActualClimate"));
+        Assert.True(OnlyClimateShown(Day() ? 1 : 2));
+        Assert.False(clock.activeSelf);
+
+        EncryptedPlayerPrefs.SetInt("ActualClimate", 9);
+        EncryptedPlayerPrefs.SetString("EventEnd", DateTime.Now.AddHours(2).ToString());
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Assert.True(OnlyClimateShown(9));
+        Assert.True(clock.activeSelf);
+        Assert.StartsWith("01:59:", clock.GetComponent<EasyFontTextMesh>().Text);
     }
 
     [Fact]

@@ -244,28 +244,36 @@ public class GearJobsTests
     }
 
     [Fact]
-    public void AchievementClaimPaysItsJewelsAndStatusCloses()
+    public void AchievementClaimPaysCoinsOrJewelsAndStatusCloses()
     {
         Saved(10);
         Gems = 1;
         Coins = 500;
         EncryptedPlayerPrefs.SetInt("GearUnlock", 2);
+        EncryptedPlayerPrefs.SetInt("TotalCapture", 25);
+        EncryptedPlayerPrefs.SetInt("DaysLogged", 7);
         GearScene s = Build();
         // A purchase (here the third piece of gear) runs the progress check.
         Tap(s.rods[1].gameObject);
         Tap(s.confirm);
         Assert.Equal(3, EncryptedPlayerPrefs.GetInt("GearUnlock"));
-        GameObject gearRow = s.rows[5];
-        Assert.True(gearRow.GetComponent<BoxCollider2D>().enabled);
-        Assert.Equal(1000, gearRow.GetComponent<AchievementButton>().priceAchievement);
-        Assert.True(s.rows[1].GetComponent<BoxCollider2D>().enabled); // level 10, its first threshold
-        Assert.False(s.rows[0].GetComponent<BoxCollider2D>().enabled);
+        GameObject captureRow = s.rows[3];
+        Assert.True(captureRow.GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(1000, captureRow.GetComponent<AchievementButton>().priceAchievement);
+        Assert.True(s.rows[5].GetComponent<BoxCollider2D>().enabled); // the third piece of gear, its first threshold
+        Assert.False(s.rows[8].GetComponent<BoxCollider2D>().enabled);
 
-        Tap(gearRow);
-        Assert.Equal(1001, Gems);
-        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("MasteryAchievement6"));
-        Assert.False(gearRow.GetComponent<BoxCollider2D>().enabled);
-        Assert.True(s.rows[1].GetComponent<BoxCollider2D>().enabled);
+        // Row 4 pays its 1000 in coins, row 1 its 5 in jewels.
+        int coins = Coins;
+        Tap(captureRow);
+        Assert.Equal(coins + 1000, Coins);
+        Assert.Equal(1, Gems);
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("MasteryAchievement4"));
+        Assert.False(captureRow.GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(10, s.coins.emitted.Sum());
+        Tap(s.rows[0]);
+        Assert.Equal(6, Gems);
+        Assert.Equal(coins + 1000, Coins);
         Assert.Equal(10, s.jewels.emitted.Sum());
 
         s.storeButton.GetComponent<BoxCollider2D>().enabled = false;
