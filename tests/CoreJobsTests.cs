@@ -295,7 +295,9 @@ public class CoreJobsTests
 
         TestScene.Fresh();
         DailyScene(3, 3);
-        confirm.SetActive(true);
+        Assert.True(Host.Tap(daily.gameObject));
+        Host.Advance(0.5f);
+        Assert.True(Host.Tap(days.transform.GetChild(3).gameObject));
         Assert.True(Host.Tap(rewards[1].gameObject));
         Host.Advance(0.5f);
         Assert.Equal(1, StandInAds.RewardedShown);
