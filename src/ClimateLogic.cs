@@ -36,8 +36,7 @@ public class ClimateLogic : MonoBehaviour
     {
         if (!EncryptedPlayerPrefs.HasKey("ActualClimate"))
         {
-            int timeNow = int.Parse(DateTime.Now.ToString("HHmm"));
-            EncryptedPlayerPrefs.SetInt("ActualClimate", timeNow >= 0600 && timeNow <= 1759 ? 1 : 2);
+            EncryptedPlayerPrefs.SetInt("ActualClimate", Day() ? 1 : 2);
         }
         ChangeComponents();
 
@@ -96,6 +95,15 @@ public class ClimateLogic : MonoBehaviour
     }
 
     /// <summary>
+    /// Same HHmm clock as ChangeClimate: day is 0600 to 1759.
+    /// </summary>
+    public static bool Day()
+    {
+        int timeNow = int.Parse(DateTime.Now.ToString("HHmm"));
+        return timeNow >= 0600 && timeNow <= 1759;
+    }
+
+    /// <summary>
     /// Idle check, run once a second: a weather climate follows the clock, switching to the day
     /// (odd) or night (even) climate of its pair. Climate 7 and events are left as they are.
     /// </summary>
@@ -105,9 +113,7 @@ public class ClimateLogic : MonoBehaviour
 
         if (climate >= 1 && climate <= 6)
         {
-            // Same HHmm clock as ChangeClimate: day is 0600 to 1759.
-            int timeNow = int.Parse(DateTime.Now.ToString("HHmm"));
-            bool day = timeNow >= 0600 && timeNow <= 1759;
+            bool day = Day();
 
             if (day && climate % 2 == 0)
             {

@@ -88,13 +88,7 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     public void StartClimate()
     {
-        int timeNow = int.Parse(System.DateTime.Now.ToString("HHmm"));
-
-        if (timeNow >= 0600 && timeNow <= 1759)
-            EncryptedPlayerPrefs.SetInt("ActualClimate", 1);
-        else
-            EncryptedPlayerPrefs.SetInt("ActualClimate", 2);
-
+        EncryptedPlayerPrefs.SetInt("ActualClimate", ClimateLogic.Day() ? 1 : 2);
         climateLogic.ChangeComponents();
     }
 
