@@ -124,42 +124,36 @@ public class CancelGear : MonoBehaviour
         if (ready)
         {
             // Casts 3 and 5 each show their banner once, guarded by the ShowFoodBanner and
-            // ShowTaskBanner flags; cast 6 shows the instant catch banner on every close at that
-            // count.
-            if (EncryptedPlayerPrefs.GetInt("RodLaunches") == 3)
+            // ShowTaskBanner flags (a later close at that count takes the last else); cast 6 shows
+            // the instant catch banner on every close at that count.
+            if (EncryptedPlayerPrefs.GetInt("RodLaunches") == 3 && EncryptedPlayerPrefs.GetInt("ShowFoodBanner") == 0)
             {
-                if (EncryptedPlayerPrefs.GetInt("ShowFoodBanner") == 0)
+                EncryptedPlayerPrefs.SetInt("ShowFoodBanner", 1);
+                Collider2D[] Childrencolliders1 = mainMenu.transform.GetComponentsInChildren<Collider2D>();
+                foreach (Collider2D collider in Childrencolliders1)
                 {
-                    EncryptedPlayerPrefs.SetInt("ShowFoodBanner", 1);
-                    Collider2D[] Childrencolliders1 = mainMenu.transform.GetComponentsInChildren<Collider2D>();
-                    foreach (Collider2D collider in Childrencolliders1)
-                    {
-                        collider.enabled = false;
-                    }
-                    foodFishBanner.transform.parent.gameObject.SetActive(true);
-                    fadeFoodFish.SetBool("Fade", true);
-                    foodFishBanner.GetComponent<Animator>().SetBool("Grow", true);
-                    GetComponent<AudioFromAnim>().PlayAudioSFX(0);
-                    foodFishBanner.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled = true;
+                    collider.enabled = false;
                 }
+                foodFishBanner.transform.parent.gameObject.SetActive(true);
+                fadeFoodFish.SetBool("Fade", true);
+                foodFishBanner.GetComponent<Animator>().SetBool("Grow", true);
+                GetComponent<AudioFromAnim>().PlayAudioSFX(0);
+                foodFishBanner.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled = true;
             }
 
-            else if (EncryptedPlayerPrefs.GetInt("RodLaunches") == 5)
+            else if (EncryptedPlayerPrefs.GetInt("RodLaunches") == 5 && EncryptedPlayerPrefs.GetInt("ShowTaskBanner") == 0)
             {
-                if (EncryptedPlayerPrefs.GetInt("ShowTaskBanner") == 0)
+                EncryptedPlayerPrefs.SetInt("ShowTaskBanner", 1);
+                Collider2D[] Childrencolliders1 = mainMenu.transform.GetComponentsInChildren<Collider2D>();
+                foreach (Collider2D collider in Childrencolliders1)
                 {
-                    EncryptedPlayerPrefs.SetInt("ShowTaskBanner", 1);
-                    Collider2D[] Childrencolliders1 = mainMenu.transform.GetComponentsInChildren<Collider2D>();
-                    foreach (Collider2D collider in Childrencolliders1)
-                    {
-                        collider.enabled = false;
-                    }
-                    rememberBanner.transform.parent.gameObject.SetActive(true);
-                    fadeRemember.SetBool("Fade", true);
-                    rememberBanner.GetComponent<Animator>().SetBool("Grow", true);
-                    GetComponent<AudioFromAnim>().PlayAudioSFX(0);
-                    rememberBanner.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled = true;
+                    collider.enabled = false;
                 }
+                rememberBanner.transform.parent.gameObject.SetActive(true);
+                fadeRemember.SetBool("Fade", true);
+                rememberBanner.GetComponent<Animator>().SetBool("Grow", true);
+                GetComponent<AudioFromAnim>().PlayAudioSFX(0);
+                rememberBanner.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled = true;
             }
 
             else if (EncryptedPlayerPrefs.GetInt("RodLaunches") == 6)

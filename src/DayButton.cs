@@ -25,6 +25,8 @@ public class DayButton : MonoBehaviour
     void OnMouseUp()
     {
         transform.localScale = originalSize;
+        // Today's tile opens the confirm panel once; the banner's next opening sets it again.
+        GetComponent<BoxCollider2D>().enabled = false;
         // confirmDailyRewards is the panel with the RewardButtons; its parent is the holder.
         confirmDailyRewards.transform.parent.gameObject.SetActive(true);
         fadeConfirmDailyRewards.SetBool("Fade", true);

@@ -125,6 +125,7 @@ public class SoccerEventButton : MonoBehaviour
             climateLogic.StopCoroutine(climateLogic.countDownEvent);
         climateLogic.countDownEvent = climateLogic.EventCountDown();
         climateLogic.StartCoroutine(climateLogic.countDownEvent);
+        climateLogic.weatherButton.transform.GetChild(0).gameObject.SetActive(true);
         StartCoroutine(DeactivateBanner());
         // Unsubscribe here so a later reward cannot extend the event twice. A new delegate for the
         // same method and target compares equal, so this removes the one added on tap.

@@ -547,6 +547,10 @@ public class ClimateCloudJobsTests
         Host.Advance(0.35f);
         Assert.False(eventsHolder.activeSelf);
 
+        // The app is closed while the event runs out; at the restart its clock is hidden.
+        EncryptedPlayerPrefs.SetString("EventEnd", DateTime.Now.AddSeconds(-1).ToString());
+        Host.SceneLoader = i => BuildMenu();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         ReachTimeOver();
         Assert.True(eventsHolder.activeSelf);
         Assert.True(eventsPages.transform.GetChild(3).gameObject.activeSelf);
@@ -558,6 +562,7 @@ public class ClimateCloudJobsTests
         Assert.True(Host.Tap(extend));
         Assert.Equal(1, PlayerPrefs.GetInt("ContinueEventAds"));
         Assert.InRange(DateTime.Parse(EncryptedPlayerPrefs.GetString("EventEnd")), DateTime.Now.AddHours(23.9), DateTime.Now.AddDays(1));
+        Assert.True(clock.activeSelf);
         Assert.StartsWith("23:59:", clock.GetComponent<EasyFontTextMesh>().Text);
         Host.Advance(1.4f);
         Assert.False(eventsHolder.activeSelf);

@@ -292,6 +292,7 @@ public class CoreJobsTests
         Assert.Equal(4, EPP.GetInt("DailyRewards"));
         Assert.False(confirm.activeSelf);
         Assert.True(days.transform.GetChild(3).GetChild(0).gameObject.activeSelf);
+        Assert.False(Host.Tap(days.transform.GetChild(3).gameObject)); // the claimed tile opens no second, dead confirm panel
 
         TestScene.Fresh();
         DailyScene(3, 3);

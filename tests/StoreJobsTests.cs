@@ -135,6 +135,7 @@ public class StoreJobsTests
         s.foodFish.transform.parent.gameObject.SetActive(false);
         Cast(s, 3);
         Assert.False(Shown(s.foodFish));
+        Assert.All(s.mainMenu.GetComponentsInChildren<Collider2D>(), c => Assert.True(c.enabled)); // no banner: the menu is back
 
         Cast(s, 5);
         Assert.True(Shown(s.remember));
