@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Threading.Tasks;
+using Firebase.Extensions;
 using VoxelBusters.NativePlugins;
 using System;
 
@@ -61,8 +62,8 @@ public class GoogleAchievementButton : MonoBehaviour {
 					AdditionalScopes = null
 				};
 				TaskCompletionSource<Firebase.Auth.FirebaseUser> signInCompleted = new TaskCompletionSource<Firebase.Auth.FirebaseUser>();
-				// The continuations run on a task thread, not the Unity main thread.
-				Google.GoogleSignIn.DefaultInstance.SignIn().ContinueWith(
+				// The continuations run on the Unity main thread.
+				Google.GoogleSignIn.DefaultInstance.SignIn().ContinueWithOnMainThread(
 					task => {
 						if (task.IsCanceled) {
 							signInCompleted.SetCanceled();
@@ -74,7 +75,7 @@ public class GoogleAchievementButton : MonoBehaviour {
 						} else {
 							Firebase.Auth.Credential credential =
 								Firebase.Auth.GoogleAuthProvider.GetCredential(task.Result.IdToken, null);
-							auth.SignInWithCredentialAsync(credential).ContinueWith(authTask => {
+							auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(authTask => {
 								if (authTask.IsCanceled) {
 									signInCompleted.SetCanceled();
 									EncryptedPlayerPrefs.SetInt ("GoogleSignIn", 0);

@@ -2,6 +2,7 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Google;
 using Firebase.Auth;
+using Firebase.Extensions;
 using System.Threading.Tasks;
 
 public class GoogleConnect : MonoBehaviour
@@ -112,9 +113,8 @@ public class GoogleConnect : MonoBehaviour
 			};
 			Task<GoogleSignInUser> signIn = GoogleSignIn.DefaultInstance.SignIn();
 			TaskCompletionSource<FirebaseUser> signInCompleted = new TaskCompletionSource<FirebaseUser>();
-			// The continuation is not bound to the main thread, so the Unity calls inside it run
-			// on whatever thread completes the task.
-			signIn.ContinueWith(task =>
+			// The continuations run on the main thread, where the Unity calls inside them belong.
+			signIn.ContinueWithOnMainThread(task =>
 			{
 				if (task.IsCanceled)
 				{
@@ -129,7 +129,7 @@ public class GoogleConnect : MonoBehaviour
 				else
 				{
 					Credential credential = GoogleAuthProvider.GetCredential(task.Result.IdToken, null);
-					auth.SignInWithCredentialAsync(credential).ContinueWith(authTask =>
+					auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(authTask =>
 					{
 						if (authTask.IsCanceled)
 						{

@@ -2,6 +2,7 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Google;
 using Firebase.Auth;
+using Firebase.Extensions;
 using System.Threading.Tasks;
 
 public class GoogleLeaderboardButton : MonoBehaviour
@@ -58,7 +59,7 @@ public class GoogleLeaderboardButton : MonoBehaviour
 				};
 				Task<GoogleSignInUser> signIn = GoogleSignIn.DefaultInstance.SignIn();
 				TaskCompletionSource<FirebaseUser> signInCompleted = new TaskCompletionSource<FirebaseUser>();
-				signIn.ContinueWith(task =>
+				signIn.ContinueWithOnMainThread(task =>
 				{
 					if (task.IsCanceled)
 					{
@@ -73,7 +74,7 @@ public class GoogleLeaderboardButton : MonoBehaviour
 					else
 					{
 						Credential credential = GoogleAuthProvider.GetCredential(task.Result.IdToken, null);
-						auth.SignInWithCredentialAsync(credential).ContinueWith(authTask =>
+						auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(authTask =>
 						{
 							if (authTask.IsCanceled)
 							{

@@ -11,6 +11,7 @@ using UnityEngine.Purchasing;
 using VoxelBusters.NativePlugins;
 using Firebase;
 using Firebase.Auth;
+using Firebase.Extensions;
 using Firebase.Analytics;
 using Google;
 using Facebook.Unity;
@@ -101,7 +102,7 @@ public class ModifyPlayerPrefs : MonoBehaviour
                 var signIn = GoogleSignIn.DefaultInstance.SignIn();
                 var signInCompleted = new TaskCompletionSource<FirebaseUser>();
 
-                signIn.ContinueWith(task1 =>
+                signIn.ContinueWithOnMainThread(task1 =>
                 {
                     Debug.Log("EMTRA 1");
                     if (task1.IsCanceled)
@@ -119,7 +120,7 @@ public class ModifyPlayerPrefs : MonoBehaviour
                         // Firebase sign-in runs only after Google returns an ID token. Cloud
                         // storage is started only after both Firebase and the platform game
                         // service authenticate.
-                        auth.SignInWithCredentialAsync(credential).ContinueWith(authTask => {
+                        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(authTask => {
                             if (authTask.IsCanceled)
                             {
                                 signInCompleted.SetCanceled();

@@ -1,5 +1,6 @@
-// Stand-in for Firebase Analytics (events recorded) and Firebase Auth (a Google credential signs a user
-// in). Only the members the scripts call; StandInFirebase is the host's part.
+// Stand-in for Firebase Analytics (events recorded), Firebase Auth (a Google credential signs a user
+// in) and Firebase.Extensions (a task's continuation runs on the main thread, at the host's next frame).
+// Only the members the scripts call; StandInFirebase is the host's part.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -59,6 +60,23 @@ namespace Firebase.Auth
                 return Task.FromException<FirebaseUser>(new ArgumentException("The credential holds no ID token."));
             CurrentUser = new FirebaseUser(credential.idToken);
             return Task.FromResult(CurrentUser);
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            var done = new TaskCompletionSource<bool>();
+            task.ContinueWith(t => UnityEngine.Host.RunOnMainThread(() =>
+            {
+                try { continuation(t); done.SetResult(true); }
+                catch (Exception e) { done.SetException(e); }
+            }));
+            return done.Task;
         }
     }
 }

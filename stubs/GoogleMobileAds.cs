@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): a rewarded video and an interstitial.
 // A requested ad loads at once (OnAdLoaded). A shown rewarded video plays to the end: OnAdRewarded with
-// the Reward, then OnAdClosed.
+// the Reward, then OnAdClosed; after StandInAds.CloseNextEarly() the next one is closed before its reward.
 // A shown interstitial opens and closes. Showing an ad that is not loaded does nothing. The rewarded video
 // is one object for the app's run, as the SDK's: Host.Reset, a new start, makes a new one.
 using System;
@@ -59,7 +59,8 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             StandInAds.RewardedShown++;
-            OnAdRewarded?.Invoke(this, new Reward());
+            if (StandInAds.closeEarly) StandInAds.closeEarly = false;
+            else OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
@@ -99,6 +100,10 @@ namespace GoogleMobileAds.Api
         public static string AppId;
         public static int RewardedShown;
         public static int InterstitialsShown;
+        internal static bool closeEarly;
+
+        /// <summary>The user closes the next rewarded video before it has played to the end.</summary>
+        public static void CloseNextEarly() { closeEarly = true; }
 
         static StandInAds()
         {
@@ -107,6 +112,7 @@ namespace GoogleMobileAds.Api
                 AppId = null;
                 RewardedShown = 0;
                 InterstitialsShown = 0;
+                closeEarly = false;
             };
         }
     }

@@ -364,6 +364,18 @@ namespace UnityEngine
         internal static bool loading;
         internal static double time, unscaledTime;
         internal static KeyCode? keyUp;
+        internal static int mainThread;
+        static readonly System.Collections.Concurrent.ConcurrentQueue<Action> mainThreadWork = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+
+        /// <summary>Engine calls from another thread throw, as Unity's main-thread-only APIs do.</summary>
+        internal static void CheckMainThread(string api)
+        {
+            if (mainThread != 0 && System.Threading.Thread.CurrentThread.ManagedThreadId != mainThread)
+                throw new InvalidOperationException(api + " can only be called from the main thread.");
+        }
+
+        /// <summary>Runs the action on the main thread at the start of the next frame (for the SDK stand-ins).</summary>
+        internal static void RunOnMainThread(Action action) { mainThreadWork.Enqueue(action); }
 
         /// <summary>Real time one frame lasts.</summary>
         public static float FrameTime = 0.02f;
@@ -406,6 +418,8 @@ namespace UnityEngine
             loading = false;
             time = unscaledTime = 0;
             keyUp = null;
+            mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            mainThreadWork.Clear();
             Time.timeScale = 1f;
             Time.frameCount = 0;
             Application.platform = RuntimePlatform.Android;
@@ -493,6 +507,7 @@ namespace UnityEngine
             time += dt;
             unscaledTime += FrameTime;
             Time.frameCount++;
+            while (mainThreadWork.TryDequeue(out Action work)) work();
             RunStarts();
             foreach (Invocation inv in invokes.ToList())
             {

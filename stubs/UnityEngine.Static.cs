@@ -205,6 +205,7 @@ namespace UnityEngine
 
         static void Set(string key, object value)
         {
+            Host.CheckMainThread("PlayerPrefs.Set");
             values[key] = JsonSerializer.SerializeToElement(value);
             Save();
         }
@@ -219,17 +220,19 @@ namespace UnityEngine
         /// <summary>Every key kept (host side).</summary>
         public static IEnumerable<string> Keys { get { return values.Keys.ToList(); } }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static bool HasKey(string key) { Host.CheckMainThread("PlayerPrefs.HasKey"); return values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
+            Host.CheckMainThread("PlayerPrefs.GetInt");
             return values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
+            Host.CheckMainThread("PlayerPrefs.GetString");
             return values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
 

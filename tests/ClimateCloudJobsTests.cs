@@ -32,10 +32,10 @@ public class ClimateCloudJobsTests
         return now >= 600 && now <= 1759;
     }
 
-    // Sign-in continuations run on the thread pool, as the SDK's do.
+    // Sign-in continuations run on the main thread at a later frame, as the SDK's do.
     static void WaitFor(Func<bool> done)
     {
-        Assert.True(SpinWait.SpinUntil(() => { Thread.Sleep(5); return done(); }, 10000));
+        Assert.True(SpinWait.SpinUntil(() => { Thread.Sleep(5); Host.Frame(); return done(); }, 10000));
     }
 
     static bool AllEnabled(GameObject root) { return root.GetComponentsInChildren<Collider2D>().All(c => c.enabled); }
