@@ -163,6 +163,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
     }
     void OnCurrencyBalanceChanged()
     {
+        EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
         EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
     }
 
@@ -334,6 +335,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(10, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK2, StringComparison.Ordinal))
@@ -354,6 +356,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(15, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK3, StringComparison.Ordinal))
@@ -382,6 +385,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(20, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK4, StringComparison.Ordinal))
@@ -410,6 +414,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(25, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK5, StringComparison.Ordinal))
@@ -438,6 +443,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(30, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK6, StringComparison.Ordinal))
@@ -466,6 +472,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(35, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK7, StringComparison.Ordinal))
@@ -494,6 +501,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PROMO1, StringComparison.Ordinal))
@@ -534,6 +542,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             EncryptedPlayerPrefs.SetInt("StarterPack", 1);
@@ -556,6 +565,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
@@ -580,6 +590,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
@@ -604,6 +615,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
@@ -632,6 +644,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
+            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)

@@ -411,13 +411,14 @@ public class SecretCodes : MonoBehaviour
 			int chosenFish;
 			// Each character of FishNumbers is the state digit of one fish, indexed by position.
 			char[] fishNumbers = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
+			// The list is built anew on each redemption, so it holds each fish not caught yet
+			// once, and nothing from an earlier redemption.
+			noCaughtFishes = new List<int>();
 			for (int fish = 0; fish < fishNumbers.Length; fish++)
 			{
 				// A digit of 0 puts that fish index into the candidates for rerolling.
 				if ((int)char.GetNumericValue(fishNumbers[fish]) == 0)
 				{
-					// The list is not cleared in this method. Indices added by an earlier
-					// redemption stay in it alongside the new ones.
 					noCaughtFishes.Add(fish);
 				}
 			}
@@ -448,6 +449,7 @@ public class SecretCodes : MonoBehaviour
 
 			int chosenFish;
 			char[] fishNumbers = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
+			noCaughtFishes = new List<int>();
 			for (int fish = 0; fish < fishNumbers.Length; fish++)
 			{
 				if ((int)char.GetNumericValue(fishNumbers[fish]) == 0)
@@ -478,6 +480,7 @@ public class SecretCodes : MonoBehaviour
 
 			int chosenFish;
 			char[] fishNumbers = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
+			noCaughtFishes = new List<int>();
 			for (int fish = 0; fish < fishNumbers.Length; fish++)
 			{
 				if ((int)char.GetNumericValue(fishNumbers[fish]) == 0)

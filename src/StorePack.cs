@@ -204,9 +204,8 @@ public class StorePack : MonoBehaviour {
         // Clearing Loaded makes the ad pack show the greyed state on its next enable or press,
         // until Loaded becomes true again.
         AdsController.Loaded = false;
-        // Each press of the ad pack adds another subscription before the ad is shown, so the
-        // handler removes itself once rewarded. Without this, the next rewarded ad would run it
-        // twice and grant the reward twice.
+        // The handler removes itself once rewarded, so a later rewarded ad shown elsewhere does
+        // not run it.
         AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
     }
 
@@ -219,8 +218,10 @@ public class StorePack : MonoBehaviour {
 
                 if (Application.internetReachability != NetworkReachability.NotReachable && AdsController.Loaded )
                 {
-                    // The subscription is made just before showing the ad. It is removed here
-                    // after a reward, and in OnDisable and OnDestroy.
+                    // The subscription is made just before showing the ad, replacing one left by
+                    // an ad closed without reward. It is removed after a reward, and in OnDisable
+                    // and OnDestroy.
+                    AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
                     AdsController.rewardBasedVideoAd.OnAdRewarded += OnAdRewarded;
                     AdsController.ShowRewardedAd();
                 }

@@ -57,8 +57,10 @@ public class StoreJobsTests
         Assert.Equal(6, EncryptedPlayerPrefs.GetInt("GearUnlock"));
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("CatCollection"));
 
+        StandInAds.CloseNextEarly(); // closed without its reward, then watched to the end: granted once
         Tap(s.packs[0]);
-        Assert.Equal(1, StandInAds.RewardedShown);
+        Tap(s.packs[0]);
+        Assert.Equal(2, StandInAds.RewardedShown);
         Assert.Equal(3250, Coins);
         Assert.Equal(2030, Vip);
         Assert.False(loadedAtClose);
