@@ -22,8 +22,7 @@ public static class EncryptedPlayerPrefs
     /// </summary>
     public static event Action<string> OnValueChanged;
 
-    // IAPManager's handler subscribes itself again every time it runs, so each raise would
-    // double its subscribers: the event is declared for its subscribers and never raised.
+    // Declared for IAPManager's handler, which subscribes to it; it is never raised.
 #pragma warning disable 0067
     public static event Action OnCurrencyBalanceChanged;
 #pragma warning restore 0067
