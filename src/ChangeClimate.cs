@@ -151,6 +151,7 @@ public class ChangeClimate : MonoBehaviour
 			if (AdsController.Loaded)
 			{
 				// Handlers are only attached here, just before the ad is shown.
+				AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
 				AdsController.rewardBasedVideoAd.OnAdRewarded += OnAdRewarded;
 				AdsController.rewardBasedVideoAd.OnAdClosed += OnAdClosed;
 				AdsController.ShowRewardedAd();

@@ -771,10 +771,10 @@ public class ModifyPlayerPrefs : MonoBehaviour
                 }
                 else
                 {
-                    string playerPrefs = EncryptedPlayerPrefs.GetString("FishNumbers");
+                    string playerPrefs = EncryptedPlayerPrefs.GetString("FishNumbers").PadRight(copy.Length, '0');
                     char[] playerPrefsChar = playerPrefs.ToCharArray();
 
-                    for(int i = 0; i < playerPrefs.Length; i++)
+                    for(int i = 0; i < copy.Length; i++)
                     {
                         if(char.GetNumericValue(copy[i]) > char.GetNumericValue(playerPrefs[i]))
                         {
@@ -798,10 +798,10 @@ public class ModifyPlayerPrefs : MonoBehaviour
                 }
                 else
                 {
-                    string playerPrefs = EncryptedPlayerPrefs.GetString("FishNumbers");
+                    string playerPrefs = EncryptedPlayerPrefs.GetString("FishNumbers").PadRight(copy.Length, '0');
                     char[] playerPrefsChar = playerPrefs.ToCharArray();
 
-                    for(int i = 0; i < playerPrefs.Length; i++)
+                    for(int i = 0; i < copy.Length; i++)
                     {
                         if(char.GetNumericValue(copy[i]) > char.GetNumericValue(playerPrefs[i]))
                         {
@@ -825,10 +825,10 @@ public class ModifyPlayerPrefs : MonoBehaviour
                 }
                 else
                 {
-                    string playerPrefs = EncryptedPlayerPrefs.GetString("FishNumbers");
+                    string playerPrefs = EncryptedPlayerPrefs.GetString("FishNumbers").PadRight(copy.Length, '0');
                     char[] playerPrefsChar = playerPrefs.ToCharArray();
 
-                    for(int i = 0; i < playerPrefs.Length; i++)
+                    for(int i = 0; i < copy.Length; i++)
                     {
                         if(char.GetNumericValue(copy[i]) > char.GetNumericValue(playerPrefs[i]))
                         {

@@ -114,12 +114,12 @@ public class RestoreButton : MonoBehaviour
                     // other branches do not.
                     cloud = cloud + "0";
                 }else{
-                    string local = EncryptedPlayerPrefs.GetString ("FishNumbers");
+                    string local = EncryptedPlayerPrefs.GetString ("FishNumbers").PadRight (cloud.Length, '0');
                     char[] final = local.ToCharArray ();
                     // Keeps the higher digit at each position, so a restore never lowers a local
-                    // catch count. The loop runs over the local length, so the result always has
-                    // the local string's length.
-                    for (int i = 0; i < local.Length; i++) {
+                    // catch count. A shorter or missing local record counts as uncaught ('0') past
+                    // its end, so the result has the longer length and keeps every cloud digit.
+                    for (int i = 0; i < cloud.Length; i++) {
                         if (char.GetNumericValue (cloud [i]) > char.GetNumericValue (local [i])) {
                             final [i] = cloud [i];
                         }
@@ -139,9 +139,9 @@ public class RestoreButton : MonoBehaviour
                     }
                     cloud = cloud.Insert (GameLogic.Instance.fishes.Count-(GameLogic.Instance.fishes.Count-(cloud.Length - 7)), d);
                 }else{
-                    string local = EncryptedPlayerPrefs.GetString ("FishNumbers");
+                    string local = EncryptedPlayerPrefs.GetString ("FishNumbers").PadRight (cloud.Length, '0');
                     char[] final = local.ToCharArray ();
-                    for (int i = 0; i < local.Length; i++) {
+                    for (int i = 0; i < cloud.Length; i++) {
                         if (char.GetNumericValue (cloud [i]) > char.GetNumericValue (local [i])) {
                             final [i] = cloud [i];
                         }
@@ -160,9 +160,9 @@ public class RestoreButton : MonoBehaviour
                     }
                     cloud = cloud.Insert (GameLogic.Instance.fishes.Count-(GameLogic.Instance.fishes.Count-(cloud.Length - 8)), d);
                 }else{
-                    string local = EncryptedPlayerPrefs.GetString ("FishNumbers");
+                    string local = EncryptedPlayerPrefs.GetString ("FishNumbers").PadRight (cloud.Length, '0');
                     char[] final = local.ToCharArray ();
-                    for (int i = 0; i < local.Length; i++) {
+                    for (int i = 0; i < cloud.Length; i++) {
                         if (char.GetNumericValue (cloud [i]) > char.GetNumericValue (local [i])) {
                             final [i] = cloud [i];
                         }

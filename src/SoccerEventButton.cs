@@ -194,6 +194,7 @@ public class SoccerEventButton : MonoBehaviour
                     // with the new EventEnd.
                     if (climateLogic.countDownEvent != null)
                         climateLogic.StopCoroutine(climateLogic.countDownEvent);
+                    AdsController.rewardBasedVideoAd.OnAdRewarded -= new EventHandler<Reward>(OnAdRewarded);
                     AdsController.rewardBasedVideoAd.OnAdRewarded += new EventHandler<Reward>(OnAdRewarded);
                     AdsController.ShowRewardedAd();
                 }

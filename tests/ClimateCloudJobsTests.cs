@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Google;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Xunit;
@@ -297,6 +298,39 @@ public class ClimateCloudJobsTests
         Assert.Equal(Text("EN", "ConnectFail"), error.Message);
     }
 
+    [Theory]
+    [InlineData(false, null, "120100000000")]              // a fresh device takes the cloud's collection
+    [InlineData(true, null, "120100000000")]
+    [InlineData(false, "0102", "120200000000")]            // a shorter local string takes the cloud's rest
+    [InlineData(true, "0102", "120200000000")]
+    [InlineData(false, "01020000000003", "12020000000003")] // a longer local string keeps its extra digits
+    [InlineData(true, "01020000000003", "12020000000003")]
+    public void Restore_MergesFishStringsOfDifferentLengths(bool button, string local, string restored)
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        CloudBackup();
+        if (local == null) EncryptedPlayerPrefs.DeleteKey("FishNumbers"); else EncryptedPlayerPrefs.SetString("FishNumbers", local);
+        if (button)
+        {
+            GameObject restore = null;
+            Host.Load(() =>
+            {
+                MainCamera();
+                GameLogic logic = Obj("GameLogic", null, true, typeof(GameLogic)).GetComponent<GameLogic>();
+                for (int i = 0; i < 4; i++) logic.fishes.Add(new FishData());
+                restore = Button("Restore", Obj("Settings"), typeof(RestoreButton));
+                restore.AddComponent<EasyFontTextMesh>();
+            });
+            Assert.True(Host.Tap(restore));
+        }
+        else
+            BuildStart();
+
+        StandInNative.Press(Text("EN", "Yes"));
+        Assert.Equal(restored, EncryptedPlayerPrefs.GetString("FishNumbers"));
+        Assert.False(EncryptedPlayerPrefs.restoring);
+    }
+
     // ------------------------------------------------------------------ language panel
 
     [Fact]
@@ -507,6 +541,10 @@ public class ClimateCloudJobsTests
         Assert.True(Host.Tap(weather));
         Host.Advance(0.35f);
 
+        // An ad closed before its reward changes nothing, and the next one pays once.
+        StandInAds.CloseNextEarly();
+        Assert.True(Host.Tap(changeClimate));
+        Assert.Equal(before, EncryptedPlayerPrefs.GetInt("ActualClimate"));
         Assert.True(Host.Tap(changeClimate));
         int after = EncryptedPlayerPrefs.GetInt("ActualClimate");
         Assert.InRange(after, 1, 6);
