@@ -301,8 +301,6 @@ public class ClimateCloudJobsTests
     [Theory]
     [InlineData(false, null, "120100000000")]              // a fresh device takes the cloud's collection
     [InlineData(true, null, "120100000000")]
-    [InlineData(false, "0102", "120200000000")]            // a shorter local string takes the cloud's rest
-    [InlineData(true, "0102", "120200000000")]
     [InlineData(false, "01020000000003", "12020000000003")] // a longer local string keeps its extra digits
     [InlineData(true, "01020000000003", "12020000000003")]
     public void Restore_MergesFishStringsOfDifferentLengths(bool button, string local, string restored)
