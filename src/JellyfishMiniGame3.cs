@@ -14,7 +14,7 @@ public class JellyfishMiniGame3 : MonoBehaviour
     void OnEnable()
     {
         speed = 2;
-        startPos = Vector3.zero;
+        startPos = new Vector3(transform.localPosition.x, 0, 0);
         // The jellyfish swings between y 0 and direction * 2.5 * distance. For example, direction
         // -1 and distance 2 give y -5.
         finalPos = new Vector3(transform.localPosition.x, direction * 2.5f * distance, 0);
@@ -62,7 +62,7 @@ public class JellyfishMiniGame3 : MonoBehaviour
                 finalPos = startPos;
                 startPos = tempPos;
             }
-            else if (finalPos.y < 0)
+            else if (finalPos.y < startPos.y)
             {
                 // Downward legs move at a steady speed / 1.5, about 1.33 units/s.
                 transform.localPosition = Vector3.MoveTowards(transform.localPosition, finalPos, (speed / 1.5f) * Time.deltaTime);

@@ -89,6 +89,11 @@ public class PauseButton : MonoBehaviour {
 
 			} else { //Minigame3
 
+				miniGame1.timetoclick = Time.time;
+				GetComponent<AudioFromAnim> ().StopAudioLoop ();
+				tapTutorial.gameObject.SetActive (false);
+				arrowMiniGame.updateMode = AnimatorUpdateMode.Normal;
+
 				activatePause = ActivatePause3 ();
 				StartCoroutine (activatePause);
 

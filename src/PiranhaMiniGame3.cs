@@ -33,9 +33,8 @@ public class PiranhaMiniGame3 : MonoBehaviour {
         // Example: direction -1, distance 2 gives a turn point at local x = -5 on the current row.
         finalPos = new Vector3(direction * 2.5f * distance, transform.localPosition.y, 0);
 
-        // Multiplies the current x scale, so a re-enable with a flipped scale and direction -1
-        // faces back to positive.
-        transform.localScale = new Vector3(transform.localScale.x * direction, 1, 1);
+        // Faces the sprite along direction, whatever scale a turn or hop left on an earlier use.
+        transform.localScale = new Vector3(direction, 1, 1);
 
         emi = GetComponent<ParticleSystem>().emission;
         GetComponent<CircleCollider2D>().enabled = true;

@@ -45,6 +45,7 @@ public class ShareMiniGames : MonoBehaviour
 		// ReadPixels needs the frame fully rendered, so capture waits for the end of the frame.
 		yield return new WaitForEndOfFrame();
 
+		Destroy(screenShot);
 		rect = new Rect(0, 0, Screen.width, Screen.height);
 		// RGB24 with no mipmaps matches a plain full-screen grab with no alpha channel.
 		screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);

@@ -103,8 +103,9 @@ public class WatchAdContinue : MonoBehaviour
 
 		if (Application.internetReachability != NetworkReachability.NotReachable && AdsController.Loaded)
 		{
-			// The handler is added on every tap and removed when the reward arrives or the object
-			// is disabled, so it never fires twice for one ad.
+			// The handler is removed before it is added on every tap, and removed when the reward
+			// arrives or the object is disabled, so it never fires twice for one ad.
+			AdsController.rewardBasedVideoAd.OnAdRewarded -= (this.OnAdRewarded);
 			AdsController.rewardBasedVideoAd.OnAdRewarded += (this.OnAdRewarded);
 			AdsController.ShowRewardedAd();
 		}

@@ -352,6 +352,30 @@ public class MiniGameJobsTests
     }
 
     [Fact]
+    public void AJellyfishSwingsUpAndDownOnItsOwnColumn()
+    {
+        LoadRun();
+        var jelly = Add<JellyfishMiniGame3>("Jellyfish", Obj("JellyHolder", root, false), typeof(CircleCollider2D), typeof(Animator));
+        jelly.transform.localPosition = new Vector3(3, 0, 0);
+        jelly.direction = 1; jelly.distance = 1;
+        jelly.transform.parent.gameObject.SetActive(true);
+        Host.Advance(3f);
+        Assert.Equal(3f, jelly.transform.localPosition.x, 3);
+    }
+
+    [Fact]
+    public void APooledPiranhaFacesItsDirectionWhenEnabledAgain()
+    {
+        LoadRun();
+        var piranha = Add<PiranhaMiniGame3>("Piranha", Obj("PiranhaHolder", root, false), typeof(CircleCollider2D), typeof(ParticleSystem));
+        piranha.direction = -1; piranha.distance = 1;
+        piranha.transform.parent.gameObject.SetActive(true);
+        piranha.gameObject.SetActive(false);
+        piranha.gameObject.SetActive(true);
+        Assert.Equal(-1f, piranha.transform.localScale.x);
+    }
+
+    [Fact]
     public void TheContinueByAdTakesAnAttemptAndResumesTheLevel()
     {
         LoadRun();
@@ -374,6 +398,23 @@ public class MiniGameJobsTests
         Assert.True(StandInTouch.Touch(null, new Vector3(0, 0, 0)));
         Host.Advance(1f);
         Assert.True(fish.transform.localPosition.x > -6f);
+    }
+
+    [Fact]
+    public void AContinueAdClosedEarlyThenWatchedContinuesOnce()
+    {
+        LoadRun();
+        Host.Advance(2.5f);
+        Mountains(6.1f);
+        Crash();
+        StandInAds.CloseNextEarly();
+        Assert.True(Host.Tap(cont.transform.GetChild(2).gameObject));
+        Host.Advance(1f);
+        Assert.Equal(3, AquariumGameLogic3.attempts);
+        Assert.True(Host.Tap(cont.transform.GetChild(2).gameObject));
+        Host.Advance(1f);
+        Assert.Equal(2, AquariumGameLogic3.attempts);
+        Assert.Equal(1, PlayerPrefs.GetInt("MiniGame3ContinueAd"));
     }
 
     [Fact]
@@ -433,6 +474,19 @@ public class MiniGameJobsTests
         Assert.True(Host.Tap(pausePanel.transform.GetChild(4).gameObject));
         Host.Advance(0.5f);
         Assert.Equal(shown, StandInAds.InterstitialsShown);
+    }
+
+    [Fact]
+    public void TheBackKeyPausesMiniGame3LikeTheButton()
+    {
+        LoadRun();
+        PauseButton pause = logic.homeButton.GetComponent<PauseButton>();
+        pause.arrowMiniGame.updateMode = AnimatorUpdateMode.UnscaledTime;
+        Host.Advance(2.5f);
+        Host.KeyUp(KeyCode.Escape);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(pause.tapTutorial.activeSelf);
+        Assert.Equal(AnimatorUpdateMode.Normal, pause.arrowMiniGame.updateMode);
     }
 
     [Fact]
