@@ -351,24 +351,30 @@ public class BaitButton : MonoBehaviour
             gearButton.GetComponent<Animator>().SetBool("Toing", false);
             gearButton.GetComponent<SpriteRenderer>().sprite = gearButton.normal;
 
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().wrongBait = false;
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().BuildCatFace("o,D");
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetBool("Angry", false);
-            // Stopping the coroutines before restarting Blink keeps only one Blink loop running
-            // after repeated selections.
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StopAllCoroutines();
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StartCoroutine(puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().Blink());
+            if (puppetParent.transform.childCount != 0)
+            {
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().wrongBait = false;
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().BuildCatFace("o,D");
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetBool("Angry", false);
+                // Stopping the coroutines before restarting Blink keeps only one Blink loop running
+                // after repeated selections.
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StopAllCoroutines();
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StartCoroutine(puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().Blink());
+            }
         }
         else if (EncryptedPlayerPrefs.GetInt("SelectedBait" + gearCat) == EncryptedPlayerPrefs.GetInt("ActualClimate"))
         {
             gearButton.GetComponent<Animator>().SetBool("Toing", false);
             gearButton.GetComponent<SpriteRenderer>().sprite = gearButton.normal;
 
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().wrongBait = false;
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().BuildCatFace("o,D");
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetBool("Angry", false);
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StopAllCoroutines();
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StartCoroutine(puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().Blink());
+            if (puppetParent.transform.childCount != 0)
+            {
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().wrongBait = false;
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().BuildCatFace("o,D");
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetBool("Angry", false);
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StopAllCoroutines();
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StartCoroutine(puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().Blink());
+            }
         }
         else
         {
@@ -377,10 +383,13 @@ public class BaitButton : MonoBehaviour
 
             // The coroutines are stopped before the angry face is built, so a running Blink does
             // not replace it.
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StopAllCoroutines();
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().BuildCatFace("Ò,c");
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetBool("Angry", true);
-            puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().wrongBait = true;
+            if (puppetParent.transform.childCount != 0)
+            {
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().StopAllCoroutines();
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().BuildCatFace("Ò,c");
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetBool("Angry", true);
+                puppetParent.transform.GetChild(0).GetChild(0).GetComponent<MissedTapCat>().wrongBait = true;
+            }
         }
 
         // Runs after the saved selection and the mood are updated, so the ready check sees the

@@ -128,7 +128,7 @@ public class BaitsRepairAd : MonoBehaviour
         {
             PlayerPrefs.SetInt("BaitsAds", PlayerPrefs.GetInt("BaitsAds") + 1);
             Firebase.Analytics.FirebaseAnalytics.LogEvent("BaitsAds", "ads", PlayerPrefs.GetInt("BaitsAds"));
-            Firebase.Analytics.FirebaseAnalytics.LogEvent("RewardedAds", "rewardedAds", PlayerPrefs.GetInt("RepairAds"));
+            Firebase.Analytics.FirebaseAnalytics.LogEvent("RewardedAds", "rewardedAds", PlayerPrefs.GetInt("BaitsAds"));
 
             FacebookEvents.LogEvent("BaitsAds", "baitsAds");
             FacebookEvents.LogEvent("RewardedAds", "rewardedAds");
@@ -189,9 +189,10 @@ public class BaitsRepairAd : MonoBehaviour
         else
         {
             // The handler is attached only right before the ad is shown, so the reward goes to the
-            // button that was tapped.
+            // button that was tapped; one left by an ad closed before its reward is removed first.
             if (Application.internetReachability != NetworkReachability.NotReachable && AdsController.Loaded)
             {
+                AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
                 AdsController.rewardBasedVideoAd.OnAdRewarded += OnAdRewarded;
                 AdsController.ShowRewardedAd();
             }

@@ -65,10 +65,10 @@ public class CancelDescription : MonoBehaviour
         {
             catBool = false;
             cancelGear.enabled = true;
-            catCharacterButton.enabled = false;
+            catCharacterButton.enabled = true;
             rodButton.enabled = true;
             fishingLineButton.enabled = true;
-            baitButton.enabled = true;
+            baitButton.enabled = false;
             baitBool = false;
             baitBanner = false;
 

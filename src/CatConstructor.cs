@@ -16,7 +16,7 @@ public class CatConstructor : MonoBehaviour
     public MiniGame1 miniGame;
     public Sprite fangs;
     /// <summary>
-    /// Shared by all instances. It starts true and is only ever set to false here.
+    /// Shared by all instances. Each build sets it anew from the unlocked slots' saved choices.
     /// </summary>
     private static bool hasCat = true;
 
@@ -112,10 +112,11 @@ public class CatConstructor : MonoBehaviour
         }
 
 
-        for(int i = 1; i < 4; i++)
+        hasCat = true;
+        for(int i = 1; i < (EncryptedPlayerPrefs.GetInt("ExtraSlot") + 2); i++)
         {
-            // A single missing slot key clears the static flag. Because the flag is static, this
-            // affects every CatConstructor instance.
+            // A single missing key of an unlocked slot clears the flag for this build; a locked
+            // slot has no choice yet and is not counted.
             if (!EncryptedPlayerPrefs.HasKey("CatSelected" + i))
             {
                 hasCat = false;
@@ -126,7 +127,7 @@ public class CatConstructor : MonoBehaviour
         // A stored value of 0 or less means no cat was chosen for this slot, and then the slot's
         // own default cat is used. Saved values are 1-based, so the stored value minus one indexes
         // cats; for example, a stored 3 selects cats[2]. The shared hasCat flag also has to be
-        // true, which means every one of CatSelected1 to CatSelected3 must exist.
+        // true, which means the CatSelected key of every unlocked slot must exist.
         if ((EncryptedPlayerPrefs.GetInt("CatSelected" + catBuild)) - 1 >= 0 && hasCat)
         {
             // The idle mouth is also copied into slot 2 of the MissedTapCat mouth list on the

@@ -126,6 +126,9 @@ public class GearJobsTests
         Assert.Same(s.gearOption.GetComponent<GearOption>().yellowBait, s.gearOption.GetComponent<SpriteRenderer>().sprite);
 
         Tap(s.baits[3].gameObject);
+        StandInAds.CloseNextEarly();
+        Tap(s.adRepair);
+        Assert.Equal(0, EncryptedPlayerPrefs.GetInt("BaitQuantity3"));
         Tap(s.adRepair);
         Assert.Equal(40, Coins);
         Assert.Equal(5, EncryptedPlayerPrefs.GetInt("BaitQuantity3"));
@@ -137,6 +140,18 @@ public class GearJobsTests
         Assert.Equal(2, EncryptedPlayerPrefs.GetInt("SelectedBait1"));
         Assert.True(s.baits[2].selected && !s.baits[3].selected);
         Assert.Same(face.spritesMouth[0], face.mouth.sprite);
+    }
+
+    [Fact]
+    public void ClosingABaitBannerDescriptionLeavesTheBaitTabCurrent()
+    {
+        Saved(12);
+        GearScene s = Build();
+        s.cancelDesc.GetComponent<CancelDescription>().baitBanner = true;
+        Tap(s.baits[2].gameObject);
+        Tap(s.cancelDesc);
+        Assert.True(s.gearPanel.transform.Find("TabCat").GetComponent<BoxCollider2D>().enabled);
+        Assert.False(s.gearPanel.transform.Find("TabBait").GetComponent<BoxCollider2D>().enabled);
     }
 
     [Fact]
@@ -204,6 +219,19 @@ public class GearJobsTests
 
         Tap(s.closeGear);
         Assert.Same(s.cats.transform.GetChild(0), s.puppets[0].transform.parent);
+    }
+
+    [Fact]
+    public void CatChosenWhileOtherSlotsAreLockedIsKept()
+    {
+        Saved(12);
+        foreach (int slot in new[] { 1, 2, 3 }) EncryptedPlayerPrefs.DeleteKey("CatSelected" + slot);
+        EncryptedPlayerPrefs.SetInt("CatCharacter2", 1);
+        GearScene s = Build();
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("CatSelected1"));
+        Tap(s.cells[2].gameObject);
+        Assert.Equal(2, EncryptedPlayerPrefs.GetInt("CatSelected1"));
+        Assert.Equal("cat2_0", s.body.GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]
