@@ -85,7 +85,7 @@ public class CancelFishDescription : MonoBehaviour {
 				legendaryFishesButtons.transform.GetChild (currentLegendary).GetChild (1).GetChild (0).localScale = new Vector3 (0.7f, 0.7f, 1);
 				SpriteRenderer[] srs = legendaryFishesButtons.transform.GetChild (ArrowsFishDescription.currentFish % 15).GetChild (1).GetComponentsInChildren<SpriteRenderer> ();
 				for (int i = 0; i < srs.Length; i++) {
-					if (ArrowsFishDescription.currentFish == totalFishes.Length - 4) {
+					if (ArrowsFishDescription.currentFish == totalFishes.Length - 5) {
 						srs [i].sortingOrder -= 21;
 					} else {
 						srs [i].sortingOrder -= 19;

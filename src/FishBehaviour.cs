@@ -84,15 +84,18 @@ public class FishBehaviour : MonoBehaviour {
 
 	void MoveFish(){
 		float inicialScale = transform.localScale.y;
+		// Calls come every 0.02 s, or once a frame when a frame takes longer, so each call covers
+		// the longer of the two and the speed holds at any frame rate.
+		float step = (Time.deltaTime > 0.02f) ? Time.deltaTime : 0.02f;
 		if (!escape) {
 			Vector3 targetPos = new Vector3 ();
 			// A fish heads toward the edge opposite the way its x scale faces. Once within 0.1 of
 			// that edge it flips and heads back.
 			if (!Approximately (transform.localPosition.x, -sizeTank * Mathf.Sign (transform.localScale.x), 0.1f)) {
-				targetPos = Vector3.MoveTowards (transform.localPosition, new Vector3 (-sizeTank * Mathf.Sign (transform.localScale.x), startHeight, 0), speed * Time.deltaTime);
+				targetPos = Vector3.MoveTowards (transform.localPosition, new Vector3 (-sizeTank * Mathf.Sign (transform.localScale.x), startHeight, 0), speed * step);
 			} else {
 				transform.localScale = new Vector3 (transform.localScale.x * -1, inicialScale, 1);
-				targetPos = Vector3.MoveTowards (transform.localPosition, new Vector3 (-sizeTank * Mathf.Sign (transform.localScale.x), startHeight, 0), speed * Time.deltaTime);
+				targetPos = Vector3.MoveTowards (transform.localPosition, new Vector3 (-sizeTank * Mathf.Sign (transform.localScale.x), startHeight, 0), speed * step);
 			}
 			if (transform.localPosition.x > -sizeTank && transform.localPosition.x < sizeTank) {
 				inScreen = true;
@@ -104,10 +107,10 @@ public class FishBehaviour : MonoBehaviour {
 			Vector3 targetPos = new Vector3 ();
 			// The escape vector y is multiplied by 40, then decays by 0.9 each tick, so the upward
 			// push fades within a second or so.
-			targetPos = Vector3.MoveTowards (transform.localPosition, new Vector3 (transform.localPosition.x + (escapeVector.x * 1.8f), startHeight + Mathf.Sin (Time.time + initialYPos) / 2 + escapeVector.y * 40, 0), fastSpeed * Time.deltaTime);
+			targetPos = Vector3.MoveTowards (transform.localPosition, new Vector3 (transform.localPosition.x + (escapeVector.x * 1.8f), startHeight + Mathf.Sin (Time.time + initialYPos) / 2 + escapeVector.y * 40, 0), fastSpeed * step);
 			// The fast speed of 3 eases back toward the normal speed. The lerp factor depends on
 			// fastSpeed itself.
-			fastSpeed = Mathf.Lerp (fastSpeed, speed, fastSpeed * Time.deltaTime);
+			fastSpeed = Mathf.Lerp (fastSpeed, speed, fastSpeed * step);
 			transform.GetChild (0).GetChild (0).GetComponent<Animator> ().speed = fastSpeed / 0.2f;
 			escapeVector.y = escapeVector.y * deaccelerationFactor;
 			transform.localPosition = targetPos;

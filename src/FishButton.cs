@@ -175,8 +175,10 @@ public class FishButton : MonoBehaviour {
 		transform.localScale = originalSize;
         GetComponent<Animator>().enabled = true;
 
-        // The string is read fresh here, so a fish captured since OnEnable still opens.
-        if(EncryptedPlayerPrefs.GetString("FishNumbers")[fishNumber] != '0')
+        // The string is read fresh here, so a fish captured since OnEnable still opens with its
+        // own stars and arrows.
+        fishCapture = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
+        if(fishCapture[fishNumber] != '0')
             StartCoroutine(ActivateDescription());
     }
 

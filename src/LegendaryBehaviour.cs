@@ -10,9 +10,9 @@ public class LegendaryBehaviour : MonoBehaviour {
     void OnEnable() {
         EasyTouch.On_TouchStart += On_TouchStart;
 
-        // The position pool is static and shared by all main-tank legendaries. The first one
-        // enabled refills it, and each one takes a position out, so no two overlap. More than 7
-        // fish would empty the pool.
+        // The position pool is static and shared by all main-tank legendaries. An empty pool is
+        // refilled, and each one takes a position out until it is disabled, so no two overlap.
+        // More than 7 fish would empty the pool.
         if (randomPositions.Count == 0 && !extraTanks) {
             randomPositions = new List<Vector3> {new Vector3 (4.6f, -41.361f, 0.0f), new Vector3 (6.85f, -44.721f, 0.0f),
                 new Vector3 (-3.41f, -41.41312f, 0.0f), new Vector3 (2.55f, -44.391f, 0.0f), new Vector3 (-6.8f, -43.351f, 0.0f),
@@ -63,10 +63,11 @@ public class LegendaryBehaviour : MonoBehaviour {
 
             emi.rateOverTime = 10.0f;
 
-            // StopCoroutine with a fresh enumerator does not stop the running one. Older timers
-            // can still cut bubbles off before 0.5 s after the latest touch.
-            StopCoroutine(BubbleParticlesOff());
-            StartCoroutine(BubbleParticlesOff());
+            // The running timer is stopped, so bubbles last 0.5 s after the latest touch.
+            if (bubbleParticlesOff != null) {
+                StopCoroutine(bubbleParticlesOff);
+            }
+            bubbleParticlesOff = StartCoroutine(BubbleParticlesOff());
 
             // 1 in 600 gives a jewel, and 8 in 600 give a coin.
             int rand = Random.Range(0, 600);
@@ -96,8 +97,10 @@ public class LegendaryBehaviour : MonoBehaviour {
     private void OnDisable() {
         EasyTouch.On_TouchStart -= On_TouchStart;
 
-        // Clearing here makes the next enable rebuild the full pool.
-        randomPositions.Clear();
+        // The fish gives its position back to the pool, so a fish enabled later cannot take a
+        // place another one still holds.
+        if (!extraTanks)
+            randomPositions.Add(new Vector3(transform.localPosition.x, startYPosition, 0.0f));
     }
 
     void OnDestroy () {
@@ -105,6 +108,8 @@ public class LegendaryBehaviour : MonoBehaviour {
     }
 
     private ParticleSystem.EmissionModule emi;
+
+    Coroutine bubbleParticlesOff;
 
     public Animator jewelCoinCount;
 
