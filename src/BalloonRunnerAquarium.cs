@@ -243,9 +243,9 @@ public class BalloonRunnerAquarium : MonoBehaviour
         }
         else
         {
-            // Runs every 0.02 s but uses Time.deltaTime, so the distance per call follows frame
-            // time, not the repeat interval.
-            transform.parent.parent.localPosition = Vector3.MoveTowards(transform.parent.parent.localPosition, finalPosition, speed * Time.deltaTime);
+            // Runs every 0.02 s, or once a frame when a frame takes longer, so each call covers the
+            // longer of the two and the speed holds at any frame rate.
+            transform.parent.parent.localPosition = Vector3.MoveTowards(transform.parent.parent.localPosition, finalPosition, speed * ((Time.deltaTime > 0.02f) ? Time.deltaTime : 0.02f));
         }
     }
     void OnDisable()
