@@ -98,6 +98,8 @@ public class CardsBanner : MonoBehaviour
     /// </summary>
     private void SelectCards()
     {
+        // The counts are taken afresh on each opening, from the records as they are now.
+        countFish = countTreasures = countThreeStars = 0;
         //Fish
         fishCapture = EncryptedPlayerPrefs.GetString("FishNumbers");
 

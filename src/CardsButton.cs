@@ -132,7 +132,7 @@ public class CardsButton : MonoBehaviour
 
         FirebaseAnalytics.LogEvent("CardsAds", "ads", PlayerPrefs.GetInt("CardsAds")); //Log event firebase
 
-        FacebookEvents.LogEvent("CardAds", "cardAds", 1, 1);
+        FacebookEvents.LogEvent("CardsAds", "cardsAds", 1, 1);
 
         AdsController.rewardBasedVideoAd.OnAdRewarded -= this.OnAdRewarded; //Unsubscribe the event
         StartCoroutine(ActivateAnimation1());
@@ -202,8 +202,11 @@ public class CardsButton : MonoBehaviour
                 OnAdRewarded(null, null);
             else
             {
-                // Subscribes on each tap. OnAdRewarded removes the handler once paid, so a later
-                // ad for another card does not pay this one again.
+                // Subscribes on each tap. OnAdRewarded removes the handler once paid; a handler left
+                // by an ad closed before its reward, on this card or another, is removed first, so
+                // one reward pays one card once.
+                foreach (CardsButton card in transform.parent.GetComponentsInChildren<CardsButton>())
+                    AdsController.rewardBasedVideoAd.OnAdRewarded -= card.OnAdRewarded;
                 AdsController.rewardBasedVideoAd.OnAdRewarded += this.OnAdRewarded; //Event to call the method of addvertisement
 
                 AdsController.ShowRewardedAd(); //Show rewarded video

@@ -65,7 +65,7 @@ public class DailyRewardsButton : MonoBehaviour
                 int[] SpecialTreasureDays = new int[] {3, 5, 7};
                 int SpecialTreasureR = UnityEngine.Random.Range(0, SpecialTreasureDays.Length);
                 EncryptedPlayerPrefs.SetInt("SpecialTreasure", SpecialTreasureDays[SpecialTreasureR]);
-                EncryptedPlayerPrefs.SetString("LoginDay", startDay.ToString());
+                EncryptedPlayerPrefs.SetString("LoginDay", DateTime.Now.Date.ToString());
             }
 
             if(!EncryptedPlayerPrefs.HasKey("LoginDay") || EncryptedPlayerPrefs.GetString("LoginDay") == string.Empty)
@@ -293,8 +293,8 @@ public class DailyRewardsButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Each run starts the next one, so Toing fires every 1.5 s until this GameObject is
-    /// deactivated or destroyed.
+    /// Each run starts the next one, so Toing fires every 1.5 s until the banner is opened again
+    /// (OnMouseUp stops the earlier runs) or this GameObject is deactivated or destroyed.
     /// </summary>
     public IEnumerator IdleChest()
     {
@@ -313,6 +313,7 @@ public class DailyRewardsButton : MonoBehaviour
     void OnMouseUp()
     {
         transform.localScale = originalSize;
+        StopAllCoroutines();
         StartCoroutine(ActivateBanner());
     }
 }

@@ -193,6 +193,19 @@ public class OpenTreasureButton : MonoBehaviour
         // Removes the handler so a later video does not pay this chest again. A new delegate for
         // the same target and method compares equal, so it matches the one that was added.
         AdsController.rewardBasedVideoAd.OnAdRewarded -= new EventHandler<Reward>(OnAdRewarded);
+        AdsController.rewardBasedVideoAd.OnAdClosed -= new EventHandler<EventArgs>(OnAdClosed);
+    }
+
+    /// <summary>
+    /// Runs when a video from this button closes before its reward: the button takes taps again,
+    /// and a double offer's countdown, held while the video played, runs on.
+    /// </summary>
+    void OnAdClosed(object sender, EventArgs args)
+    {
+        AdsController.rewardBasedVideoAd.OnAdClosed -= new EventHandler<EventArgs>(OnAdClosed);
+        GetComponent<BoxCollider2D>().enabled = true;
+        if (boughtWatchad)
+            InvokeRepeating("ActivateCountDown", 1, 1);
     }
 
     /// <summary>
@@ -283,8 +296,10 @@ public class OpenTreasureButton : MonoBehaviour
             if (Application.platform != RuntimePlatform.OSXEditor)
             {
                 // Subscribed just before showing, so only a video started from this button pays
-                // this chest.
+                // this chest; one left by a video closed before its reward is removed first.
+                AdsController.rewardBasedVideoAd.OnAdRewarded -= new EventHandler<Reward>(OnAdRewarded);
                 AdsController.rewardBasedVideoAd.OnAdRewarded += new EventHandler<Reward>(OnAdRewarded);
+                AdsController.rewardBasedVideoAd.OnAdClosed += new EventHandler<EventArgs>(OnAdClosed);
                 AdsController.ShowRewardedAd();
             }
             else
@@ -353,9 +368,11 @@ public class OpenTreasureButton : MonoBehaviour
                     StartCoroutine(ActivateComponents());
                 }
             }
-            // Clears invokes left from a previous countdown. The new countdown starts inside the
-            // coroutine after its delays, so this cancel does not stop it.
-            if (boughtWatchad)
+            // A press during the double offer holds its countdown while the video plays, which is
+            // while the collider stays off. A video that has already come back needs no hold: a
+            // payout has stopped the countdown or started a new one, and OnAdClosed has resumed it
+            // after a video closed before its reward.
+            if (boughtWatchad && !GetComponent<BoxCollider2D>().enabled)
             {
                 CancelInvoke();
             }

@@ -119,7 +119,18 @@ public class RewardButton : MonoBehaviour
         // Unsubscribing here makes one ad view pay out once. A later ad shown elsewhere will not
         // credit this button again.
         AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
+        AdsController.rewardBasedVideoAd.OnAdClosed -= OnAdClosed;
         StartCoroutine(DeactivateBanner());
+    }
+
+    /// <summary>
+    /// A video closed before its reward gives both choices their colliders back.
+    /// </summary>
+    void OnAdClosed(object sender, System.EventArgs e)
+    {
+        AdsController.rewardBasedVideoAd.OnAdClosed -= OnAdClosed;
+        transform.parent.GetChild(0).GetComponent<CircleCollider2D>().enabled = true;
+        transform.parent.GetChild(1).GetComponent<CircleCollider2D>().enabled = true;
     }
 
     void OnMouseDown()
@@ -152,7 +163,7 @@ public class RewardButton : MonoBehaviour
         CoinParticle.particlePosition = transform.GetChild(0).position;
         if(choiceReward == 1)
         {
-            if(quantity < 10)
+            if(quantity < 11)
             {
                 CoinParticle.CallNonStaticEmission(quantity,0);
                 GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1f);
@@ -182,12 +193,14 @@ public class RewardButton : MonoBehaviour
             if(Application.internetReachability != NetworkReachability.NotReachable && AdsController.Loaded)
             {
                 // Subscribed before the ad is shown, so the reward callback cannot arrive
-                // unhandled.
+                // unhandled; one left by a video closed before its reward is removed first.
+                AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
                 AdsController.rewardBasedVideoAd.OnAdRewarded += OnAdRewarded;
-                AdsController.ShowRewardedAd();
+                AdsController.rewardBasedVideoAd.OnAdClosed += OnAdClosed;
 
                 transform.parent.GetChild(0).GetComponent<CircleCollider2D>().enabled = false;
                 transform.parent.GetChild(1).GetComponent<CircleCollider2D>().enabled = false;
+                AdsController.ShowRewardedAd();
             }
             else
             {

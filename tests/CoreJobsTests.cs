@@ -198,12 +198,12 @@ public class CoreJobsTests
 
     /// <summary>The daily-rewards button with its banner (10 day tiles) and the confirm panel: a 100-coin claim
     /// now and a 5-gem claim by ad.</summary>
-    void DailyScene(int claims, int cycleStartedDaysAgo)
+    void DailyScene(int claims, int cycleStartedDaysAgo, string loginDay = null)
     {
         EPP.SetInt("DailyRewards", claims);
         EPP.SetString("FirstDayCicle", DateTime.Now.Date.AddDays(-cycleStartedDaysAgo).ToString());
         EPP.SetInt("SpecialTreasure", 2);
-        EPP.SetString("LoginDay", DateTime.Now.Date.ToString());
+        EPP.SetString("LoginDay", loginDay ?? DateTime.Now.Date.ToString());
         Host.Load(() =>
         {
             MainCamera();
@@ -265,6 +265,10 @@ public class CoreJobsTests
         Assert.False(daily.gameObject.activeSelf);
 
         TestScene.Fresh();
+        DailyScene(2, 2, "");
+        Assert.Equal(DateTime.Now.Date.ToString(), EPP.GetString("LoginDay")); // an empty login day is saved as today
+
+        TestScene.Fresh();
         DailyScene(10, 10);
         Assert.True(daily.gameObject.activeSelf);
         Assert.Equal(0, EPP.GetInt("DailyRewards"));
@@ -306,6 +310,25 @@ public class CoreJobsTests
         Assert.Equal(4, EPP.GetInt("DailyRewards"));
         Assert.Equal("DailyRewardAds", StandInFacebook.AppEvents.Last().Name);
         Assert.False(confirm.activeSelf);
+
+        TestScene.Fresh();
+        DailyScene(3, 3);
+        Host.Tap(daily.gameObject);
+        Host.Advance(0.5f);
+        Host.Tap(days.transform.GetChild(3).gameObject);
+        StandInAds.CloseNextEarly();
+        Assert.True(Host.Tap(rewards[1].gameObject));
+        Assert.True(Host.Tap(rewards[1].gameObject)); // an ad closed before its reward leaves the choices live
+        Assert.Equal((5, 4), (EPP.GetInt("jewel_currency_ID"), EPP.GetInt("DailyRewards")));
+
+        TestScene.Fresh();
+        DailyScene(3, 3);
+        rewards[0].quantity = 10; // ten is jewels here too, as by ad
+        Host.Tap(daily.gameObject);
+        Host.Advance(0.5f);
+        Host.Tap(days.transform.GetChild(3).gameObject);
+        Assert.True(Host.Tap(rewards[0].gameObject));
+        Assert.Equal((10, 0), (EPP.GetInt("jewel_currency_ID"), EPP.GetInt("coin_currency_ID")));
     }
 
     // ------------------------------------------------------------------ job 7: cards
@@ -443,6 +466,20 @@ public class CoreJobsTests
     }
 
     [Fact]
+    public void Cards_AnAdClosedBeforeItsReward_LeavesNoHandlerForTheNextAd()
+    {
+        CardsScene();
+        Assert.True(Host.Tap(cards.gameObject));
+        Host.Advance(0.5f);
+        StandInAds.CloseNextEarly();
+        Assert.True(Host.Tap(deck[0].gameObject));
+        StandInAds.CloseNextEarly();
+        Assert.True(Host.Tap(deck[1].gameObject));
+        Assert.True(Host.Tap(deck[1].gameObject)); // pays that card, once
+        Assert.Equal(prizeKeys.Select((key, p) => deck[1].priceValue == p ? prizeAmounts[p] : 0), prizeKeys.Select(EPP.GetInt));
+    }
+
+    [Fact]
     public void Cards_WithEveryFishCaughtAndATreasureMissing_GiveTheCaughtFishWeightToEntryFive()
     {
         EPP.SetString("FishNumbers", "1233");
@@ -528,9 +565,14 @@ public class CoreJobsTests
         Assert.Equal("x" + (coins + gems), quantity.Text);
         Host.Advance(1f);
         Assert.True(open.circleTimer.activeSelf);
+        StandInAds.CloseNextEarly();
+        Assert.True(Host.Tap(open.gameObject)); // closed before its reward: the offer's countdown runs on
+        string left = Text(open.circleTimer.transform.GetChild(0));
+        Host.Advance(1.1f);
+        Assert.NotEqual(left, Text(open.circleTimer.transform.GetChild(0)));
 
         Assert.True(Host.Tap(open.gameObject));
-        Assert.Equal(2, StandInAds.RewardedShown);
+        Assert.Equal(3, StandInAds.RewardedShown);
         Assert.Equal(3 * (coins + gems), EPP.GetInt(coins == 0 ? "jewel_currency_ID" : "coin_currency_ID"));
         Assert.False(open.circleTimer.activeSelf);
         CrossPlatformNotification reminder = StandInNative.Notifications[EPP.GetString("ChestNotif")];
