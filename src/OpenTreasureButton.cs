@@ -385,10 +385,12 @@ public class OpenTreasureButton : MonoBehaviour
     private void OnDisable()
     {
             AdsController.rewardBasedVideoAd.OnAdRewarded -= new EventHandler<Reward>(OnAdRewarded);
+            AdsController.rewardBasedVideoAd.OnAdClosed -= new EventHandler<EventArgs>(OnAdClosed);
     }
     private void OnDestroy()
     {
             AdsController.rewardBasedVideoAd.OnAdRewarded -= new EventHandler<Reward>(OnAdRewarded);
+            AdsController.rewardBasedVideoAd.OnAdClosed -= new EventHandler<EventArgs>(OnAdClosed);
     }
     /// <summary>
     /// If the app quits during the double offer, the offer is dropped and the four-hour lock still

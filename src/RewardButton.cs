@@ -218,10 +218,12 @@ public class RewardButton : MonoBehaviour
     void OnDisable()
     {
         AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
+        AdsController.rewardBasedVideoAd.OnAdClosed -= OnAdClosed;
     }
 
     void OnDestroy()
     {
         AdsController.rewardBasedVideoAd.OnAdRewarded -= OnAdRewarded;
+        AdsController.rewardBasedVideoAd.OnAdClosed -= OnAdClosed;
     }
 }
