@@ -29,17 +29,17 @@ public class ButtonTanks : MonoBehaviour
 	public void FillTankAquarium()
     {
 		List<int> listFishes = new List<int>();
-		var aux4 = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
+		var fishCapture = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
 		// Each tank owns a block of 15 slots starting at 135, e.g. tank 1 reads indices 150 to
 		// 164.
 		for (int i = 135 + (15 * tank); i < 135 + (15 * (tank + 1)); i++)
 		{
-			if (aux4[i] != '0')
+			if (fishCapture[i] != '0')
 				listFishes.Add(i);
 		}
 		// One more slot per tank, past the regular fish at fishes.Count + 6 + tank + 1, holds a
 		// special fish with a fixed child (15) in the tank.
-		if (aux4[GameLogic.Instance.fishes.Count + 6 + (tank + 1)] != '0')
+		if (fishCapture[GameLogic.Instance.fishes.Count + 6 + (tank + 1)] != '0')
 		{
 			listFishes.Add(GameLogic.Instance.fishes.Count + 6 + (tank + 1));
 		}
@@ -141,7 +141,7 @@ public class ButtonTanks : MonoBehaviour
 				// right side.
 				if (j % 2 == 0)
 				{
-					switch (aux4[listFishes[j]])
+					switch (fishCapture[listFishes[j]])
 					{
 						case '1':
 							{
@@ -162,7 +162,7 @@ public class ButtonTanks : MonoBehaviour
 				}
 				else
 				{
-					switch (aux4[listFishes[j]])
+					switch (fishCapture[listFishes[j]])
 					{
 						case '1':
 							{
