@@ -108,11 +108,11 @@ public class CancelGiftTreasure : MonoBehaviour
     /// </summary>
     private CrossPlatformNotification CreateNotification(string content, long _fireAfterSec, eNotificationRepeatInterval _repeatInterval, DateTime date = new DateTime())
     {
-        CrossPlatformNotification.iOSSpecificProperties ____iosProperties = new CrossPlatformNotification.iOSSpecificProperties();
+        CrossPlatformNotification.iOSSpecificProperties iosProperties = new CrossPlatformNotification.iOSSpecificProperties();
         {
-            ____iosProperties.HasAction = true;
-            ____iosProperties.AlertAction = "alert action";
-            ____iosProperties.BadgeCount = 1;
+            iosProperties.HasAction = true;
+            iosProperties.AlertAction = "alert action";
+            iosProperties.BadgeCount = 1;
         }
 
         CrossPlatformNotification.AndroidSpecificProperties androidProperties = new CrossPlatformNotification.AndroidSpecificProperties();
@@ -139,7 +139,7 @@ public class CancelGiftTreasure : MonoBehaviour
             _notif.RepeatInterval = _repeatInterval;
             _notif.SoundName = "CatWin.wav";
 
-            _notif.iOSProperties = ____iosProperties;
+            _notif.iOSProperties = iosProperties;
             _notif.AndroidProperties = androidProperties;
         }
 
