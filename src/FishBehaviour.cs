@@ -76,8 +76,8 @@ public class FishBehaviour : MonoBehaviour {
 	IEnumerator DeActivate(){
 		// Waits until the body has left every camera and the fish has entered the screen at least
 		// once, so a fish that spawns off screen is not hidden at once.
-		yield return new WaitUntil (() => { bool b = true;
-			return !transform.GetChild (0).GetChild(0).Find("Body").GetComponent<SpriteRenderer>().isVisible && inScreen == b;
+		yield return new WaitUntil (() => {
+			return !transform.GetChild (0).GetChild(0).Find("Body").GetComponent<SpriteRenderer>().isVisible && inScreen == true;
 		});
 		gameObject.SetActive (false);
 	}
