@@ -102,7 +102,7 @@ public class RodButton : MonoBehaviour
             {
                 powerUpDivider = 2;
             }
-            this.transform.GetChild(4).GetChild(0).GetComponent<EasyFontTextMesh>().Text = ((int)(waitTimeNumber/powerUpDivider)) + " m";
+            this.transform.GetChild(4).GetChild(0).GetComponent<EasyFontTextMesh>().Text = (waitTimeNumber/powerUpDivider) + " m";
         }
         else
         {
