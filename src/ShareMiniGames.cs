@@ -56,7 +56,7 @@ public class ShareMiniGames : MonoBehaviour
 			textureBytes = screenShot;
 
 			ShareSheet __shareSheet = new ShareSheet();
-			(__shareSheet as ShareSheet).AttachImage(textureBytes);
+			__shareSheet.AttachImage(textureBytes);
 
 			// ShowShare only logs the share result; nothing depends on whether the user shared.
 			NPBinding.Sharing.ShowView(__shareSheet, ShowShare);
