@@ -55,11 +55,11 @@ public class ShareMiniGames : MonoBehaviour
 			screenShot.Apply();
 			textureBytes = screenShot;
 
-			ShareSheet __shareSheet = new ShareSheet();
-			__shareSheet.AttachImage(textureBytes);
+			ShareSheet shareSheet = new ShareSheet();
+			shareSheet.AttachImage(textureBytes);
 
 			// ShowShare only logs the share result; nothing depends on whether the user shared.
-			NPBinding.Sharing.ShowView(__shareSheet, ShowShare);
+			NPBinding.Sharing.ShowView(shareSheet, ShowShare);
 		}
 	}
 
