@@ -29,57 +29,57 @@ public class TanksButton : MonoBehaviour {
 
         // Each tank holds 15 regular fish in fixed index blocks (135–149, 150–164, 165–179,
         // 180–194) plus one of the last 4 characters. That makes each total out of 16.
-        int v1 = 0;
-        int v2 = 0;
-        int v3 = 0;
-        int v4 = 0;
+        int tank1Caught = 0;
+        int tank2Caught = 0;
+        int tank3Caught = 0;
+        int tank4Caught = 0;
 
         char[] fishCapture = EncryptedPlayerPrefs.GetString ("FishNumbers").ToCharArray ();
 
         for (int i = 135; i < 150; i++) {
             if (fishCapture [i] != '0') {
-                 v1++;
+                 tank1Caught++;
             }
         }
 
         if (fishCapture[fishCapture.Length - 4] != '0') {
-            v1++;
+            tank1Caught++;
         }
 
         for (int i = 150; i < 165; i++) {
             if (fishCapture [i] != '0') {
-                 v2++;
+                 tank2Caught++;
             }
         }
 
         if (fishCapture[fishCapture.Length - 3] != '0') {
-            v2++;
+            tank2Caught++;
         }
 
         for (int i = 165; i < 180; i++) {
             if (fishCapture [i] != '0') {
-                 v3++;
+                 tank3Caught++;
             }
         }
 
         if (fishCapture[fishCapture.Length - 2] != '0') {
-            v3++;
+            tank3Caught++;
         }
 
         for (int i = 180; i < 195; i++) {
             if (fishCapture [i] != '0') {
-                 v4++;
+                 tank4Caught++;
             }
         }
 
         if (fishCapture[fishCapture.Length - 1] != '0') {
-            v4++;
+            tank4Caught++;
         }
 
-        botTag1.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = v1 + "/16";
-        botTag2.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = v2 + "/16";
-        botTag3.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = v3 + "/16";
-        botTag4.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = v4 + "/16";
+        botTag1.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = tank1Caught + "/16";
+        botTag2.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = tank2Caught + "/16";
+        botTag3.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = tank3Caught + "/16";
+        botTag4.transform.GetChild(1).GetComponent<EasyFontTextMesh> ().Text = tank4Caught + "/16";
 
         aquariumScroll.enabled = false;
         touchAnimation.enabled = false;
