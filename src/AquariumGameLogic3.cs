@@ -118,18 +118,18 @@ public class AquariumGameLogic3 : MonoBehaviour
 
             // Collects indexes whose flag is not '0'; the last 7 characters are left out of the
             // scan. If none qualify, Random.Range(0, 0) returns 0 and the list indexer throws.
-            List<int> notAvailablfishes = new List<int>();
-            char[] numArray = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
+            List<int> caughtFishes = new List<int>();
+            char[] fishCapture = EncryptedPlayerPrefs.GetString("FishNumbers").ToCharArray();
 
-            for (int i = 0; i < numArray.Length - 7; i++)
+            for (int i = 0; i < fishCapture.Length - 7; i++)
             {
-                if (numArray[i] != '0')
+                if (fishCapture[i] != '0')
                 {
-                    notAvailablfishes.Add(i);
+                    caughtFishes.Add(i);
                 }
             }
 
-            selectFish = notAvailablfishes[UnityEngine.Random.Range(0, notAvailablfishes.Count)];
+            selectFish = caughtFishes[UnityEngine.Random.Range(0, caughtFishes.Count)];
 
 
         }
@@ -236,7 +236,7 @@ public class AquariumGameLogic3 : MonoBehaviour
             mountainsRunner.transform.GetChild(1).GetComponent<Animator>().enabled = false;
             // Copies the score text as it was shown, not the raw lapse, so the result matches what
             // the player saw.
-            endComponents.transform.GetChild(5).GetComponent<EasyFontTextMesh>().Text = ("" + scoreNumberText.GetComponent<EasyFontTextMesh>().Text).ToString();
+            endComponents.transform.GetChild(5).GetComponent<EasyFontTextMesh>().Text = "" + scoreNumberText.GetComponent<EasyFontTextMesh>().Text;
             yield return new WaitForSeconds(0.5f);
             endComponents.gameObject.SetActive(true);
             endComponents.transform.GetChild(6).GetComponent<Animator>().SetBool("Fade", true);
@@ -362,7 +362,7 @@ public class AquariumGameLogic3 : MonoBehaviour
         scoreNumberText.SetBool("Fade", false);
         mountainsRunner.transform.GetChild(0).GetComponent<Animator>().enabled = false;
         mountainsRunner.transform.GetChild(1).GetComponent<Animator>().enabled = false;
-        endComponents.transform.GetChild(5).GetComponent<EasyFontTextMesh>().Text = ("1000").ToString();
+        endComponents.transform.GetChild(5).GetComponent<EasyFontTextMesh>().Text = "1000";
         yield return new WaitForSeconds(0.5f);
         endComponents.gameObject.SetActive(true);
         endComponents.transform.GetChild(6).GetComponent<Animator>().SetBool("Fade", true);
