@@ -245,8 +245,8 @@ public class AchievementVerifier : MonoBehaviour {
 
             // One star is lit per completed tier. This needs at least as many star children as the
             // tier value.
-            for(int i_bool = 0; i_bool < EncryptedPlayerPrefs.GetInt("MasteryAchievement"+(i+1)); i_bool++){
-                achievementButtons[i].transform.GetChild(1).GetChild(i_bool).GetComponent<SpriteRenderer>().color = Color.white;
+            for(int star = 0; star < EncryptedPlayerPrefs.GetInt("MasteryAchievement"+(i+1)); star++){
+                achievementButtons[i].transform.GetChild(1).GetChild(star).GetComponent<SpriteRenderer>().color = Color.white;
             }
 
 
