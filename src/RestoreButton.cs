@@ -86,7 +86,7 @@ public class RestoreButton : MonoBehaviour
         // reload.
         EncryptedPlayerPrefs.restoring = true;
 
-        // Coins are written unconditionally here and again at line 147 when the key exists. A
+        // Coins are written unconditionally here and again further down when the key exists. A
         // missing key therefore still produces a write from GetLong.
         EncryptedPlayerPrefs.SetInt("coin_currency_ID", (int)NPBinding.CloudServices.GetLong("coin_currency_ID"));
         // Sets the promo change date to three days from now, formatted with the current culture's
@@ -107,8 +107,8 @@ public class RestoreButton : MonoBehaviour
                         d += "0";
                     }
                     // The insert index simplifies to cloud.Length - 6, which is 105. For example,
-                    // with 110 fishes, 5 zeros go in at index 105, giving 116 characters, and line
-                    // 90 appends one more.
+                    // with 110 fishes, 5 zeros go in at index 105, giving 116 characters, and the
+                    // line below appends one more.
                     cloud = cloud.Insert (GameLogic.Instance.fishes.Count-(GameLogic.Instance.fishes.Count-(cloud.Length - 6)), d);
                     // Only the 111-character branch appends this extra trailing zero. The 135 and
                     // other branches do not.
@@ -228,7 +228,7 @@ public class RestoreButton : MonoBehaviour
         if (NPBinding.CloudServices.HasKey ("Level")) {
             EncryptedPlayerPrefs.SetInt("Level", (int)NPBinding.CloudServices.GetLong("Level"));
         }
-        // ExtraSlot must be restored before the slot loop below, because lines 273, 285 and 295
+        // ExtraSlot must be restored before the slot loop below, because its three slot checks
         // read it to decide which slots get line data.
         if (NPBinding.CloudServices.HasKey ("ExtraSlot")) {
             EncryptedPlayerPrefs.SetInt("ExtraSlot", (int)NPBinding.CloudServices.GetLong("ExtraSlot"));
