@@ -22,10 +22,14 @@ public static class EncryptedPlayerPrefs
     /// </summary>
     public static event Action<string> OnValueChanged;
 
-    // Declared for IAPManager's handler, which subscribes to it; it is never raised.
-#pragma warning disable 0067
-    public static event Action OnCurrencyBalanceChanged;
-#pragma warning restore 0067
+    // Declared for IAPManager's handler, which subscribes to it; it is never raised. A handler
+    // added again replaces its earlier subscription, so it is held once however often it subscribes.
+    private static Action currencyBalanceChanged;
+    public static event Action OnCurrencyBalanceChanged
+    {
+        add { currencyBalanceChanged -= value; currencyBalanceChanged += value; }
+        remove { currencyBalanceChanged -= value; }
+    }
 
     private static readonly byte[] cipherKey = new byte[] {
         0x5C, 0x21, 0x8E, 0xA3, 0x47, 0xF0, 0x19, 0x6B, 0xD2, 0x3E, 0x94, 0x0A, 0x7F, 0xC5, 0x61, 0xB8,

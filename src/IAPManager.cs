@@ -163,7 +163,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
     }
     void OnCurrencyBalanceChanged()
     {
-        EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
         EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
     }
 
@@ -335,7 +334,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(10, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK2, StringComparison.Ordinal))
@@ -356,7 +354,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(15, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK3, StringComparison.Ordinal))
@@ -385,7 +382,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(20, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK4, StringComparison.Ordinal))
@@ -414,7 +410,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(25, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK5, StringComparison.Ordinal))
@@ -443,7 +438,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(30, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK6, StringComparison.Ordinal))
@@ -472,7 +466,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(35, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PACK7, StringComparison.Ordinal))
@@ -501,7 +494,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PROMO1, StringComparison.Ordinal))
@@ -542,7 +534,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             EncryptedPlayerPrefs.SetInt("StarterPack", 1);
@@ -565,7 +556,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
@@ -590,7 +580,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
@@ -615,7 +604,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
@@ -644,7 +632,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
             CoinParticle.CallNonStaticEmission(40, 2);
             gameObject.GetComponent<AudioFromAnim>().PlayAudioSFX(0, 1);
 
-            EncryptedPlayerPrefs.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
             EncryptedPlayerPrefs.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
             promoButton.changeDay = DateTime.Now;
             if (cancelPromo.transform.parent.parent.gameObject.activeSelf)
